@@ -1,0 +1,117 @@
+using System;
+using System.ComponentModel.Composition;
+using System.ServiceModel;
+using Calsarix.Contracts;
+using Calsarix.Contracts.Communication;
+
+namespace Calsarix.BackendConnection
+{
+    [Export]
+    public class Client : IDisposable
+    {
+        private EndpointAddress duplexAddress;
+        private EndpointAddress simpleAddress;
+        private NetNamedPipeBinding binding;
+        private DuplexChannelFactory<IUpdateEventService> duplexProxy;
+        private ChannelFactory<IBackEndService> simpleProxy;
+        private UpdateCallback updateCallback;
+        private IBackEndService simpleServiceChannel;
+        private IUpdateEventService duplexServiceChannel;
+        private Guid clientId;
+
+        public event CoordinatesEventHandler UpdatesReceived
+        {
+            add { updateCallback.MessagesReceived += value; }
+            remove { updateCallback.MessagesReceived -= value; }
+        }
+
+        public IBackEndService BackEndService
+        {
+            get
+            {
+                OpenSimpleChannel();
+                return simpleServiceChannel;
+            }
+        }
+
+        [Import]
+        private IStatusBarService statusBarService = null;
+
+        [Import]
+        private ILoggingService loggingService = null;
+
+        public Client()
+        { 
+            updateCallback = new UpdateCallback();
+            duplexAddress = new EndpointAddress("net.pipe://localhost/CalsarixPipeDuplex");
+            simpleAddress = new EndpointAddress("net.pipe://localhost/CalsarixPipeSimple");
+            binding = new NetNamedPipeBinding();
+            clientId = Guid.NewGuid();
+            simpleProxy = new ChannelFactory<IBackEndService>(binding, simpleAddress);
+        }
+
+        public void SubscribeToService()
+        {
+            try
+            {
+                duplexProxy = new DuplexChannelFactory<IUpdateEventService>(updateCallback, binding, duplexAddress);
+                duplexServiceChannel = duplexProxy.CreateChannel();
+                duplexServiceChannel.Subscribe(clientId.ToString());
+            }
+            catch (Exception e)
+            {
+                loggingService.LogError(e.Message);
+                IStatusBarItem item1 = statusBarService.RegisterItem(StatusBarItemType.Text, 1);
+                item1.Text = "Cannot connect to the back end.";
+            }
+        }
+
+        public void UnsuscribeFromService()
+        {
+            if (duplexProxy != null)
+            {
+                duplexServiceChannel.Unsubscribe(clientId.ToString());
+                duplexProxy.Close();
+            }
+        }
+
+        public void OpenSimpleChannel()
+        {
+            simpleServiceChannel = simpleProxy.CreateChannel();
+        }
+
+        public void CloseSimpleChannel()
+        {
+            ((IClientChannel)simpleServiceChannel).Close();
+        }
+
+        #region Dispose
+
+        private bool disposed = false;
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        private void Dispose(bool disposing)
+        {
+            if (!this.disposed)
+            {
+                if (simpleProxy != null)
+                    simpleProxy.Close();
+
+                // Note disposing has been done.
+                disposed = true;
+            }
+        }
+
+        ~Client()
+        {
+            Dispose(false);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,137 @@
+namespace Calsarix.WinForm
+{
+    using System;
+    using System.Drawing;
+    using System.Windows.Forms;
+    using System.ComponentModel.Composition;
+
+    [Export(typeof(Calsarix.Contracts.IMainWindow))]
+    public partial class MainForm : Form, Contracts.IMainWindow, IPartImportsSatisfiedNotification
+    {
+        private FormWindowState previousState = FormWindowState.Normal;
+        private bool isFullScreen = false;
+
+        #region Field imports
+
+        [Import(typeof(Calsarix.Contracts.IStatusBar))]
+        private Contracts.IStatusBar statusBar = null;
+
+        [Import("MainMapControl", typeof(Calsarix.Contracts.IMapControl))]
+        private Contracts.IMapControl mapControl = null;
+
+        [Import("SideMenu", typeof(Calsarix.Contracts.IMenu))]
+        private Contracts.IMenu sideMenu = null;
+
+        #endregion
+
+        public MainForm()
+        {
+            InitializeComponent();
+        }
+
+        public bool IsFullScreen
+        {
+            get { return isFullScreen; }
+            set
+            {
+                isFullScreen = value;
+                if (isFullScreen)
+                    TurnOnFullScreen();
+                else
+                    TurnOffFullScreen();
+            }
+        }
+
+        public void TurnOffFullScreen()
+        {
+            this.FormBorderStyle = FormBorderStyle.Sizable;
+            this.WindowState = previousState;
+            this.TopMost = true;
+        }
+
+        public void TurnOnFullScreen()
+        {
+            previousState = this.WindowState;
+            this.WindowState = FormWindowState.Normal;
+            this.FormBorderStyle = FormBorderStyle.None;
+            this.WindowState = FormWindowState.Maximized;
+            this.TopMost = true;
+        }
+
+        private Size oldWindowSize;
+
+        /// <summary>
+        /// Wywoływane tuż przed uruchomieniem przeciągania brzegu okna
+        /// </summary>
+        protected override void OnResizeBegin(EventArgs e)
+        {
+            base.OnResizeBegin(e);
+            oldWindowSize = this.Size;
+        }
+
+        /// <summary>
+        ///  Wywoływane po zakończeniu przeciągania brzegu okna
+        ///  (aby nie odświeżać mapy po każdej bezsensownej zmianie, wysyła jedynie jedno zdarzenie po zakończeniu przeciągania)
+        /// </summary>
+        protected override void OnResizeEnd(EventArgs e)
+        {
+            base.OnResizeEnd(e);
+            if (oldWindowSize.Width < this.Size.Width || oldWindowSize.Height < this.Size.Height)
+                mapControl.RaiseSizeChangedEnd(this, e);
+        }
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            if (WindowState == FormWindowState.Normal && previousState == FormWindowState.Maximized)
+            {
+                mapControl.RaiseSizeChangedEnd(this, e);
+            } else if (WindowState == FormWindowState.Maximized && previousState == FormWindowState.Normal)
+            {
+                mapControl.RaiseSizeChangedEnd(this, e);
+            }
+            previousState = WindowState;
+        }
+
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            base.OnMouseWheel(e);
+
+            if (mapControl.IsFocused)
+                mapControl.ScaleByWheel(e.X, e.Y, e.Delta);
+        }
+
+        public void OnImportsSatisfied()
+        {
+            this.upperLayoutSplitContainer.Panel1.Controls.Add((System.Windows.Forms.Control)sideMenu);
+            this.upperLayoutSplitContainer.Panel2.Controls.Add((System.Windows.Forms.Control)mapControl);
+            this.lowerLayoutSplitContainer.Panel2.Controls.Add((System.Windows.Forms.Control)statusBar);
+        }
+
+
+        private void button1_Click(object sender, EventArgs e)
+        {
+            IsFullScreen = !IsFullScreen;
+        }
+
+        private void button1_Click_1(object sender, EventArgs e)
+        {
+            long ticks = DateTime.Now.Ticks;
+            mapControl.ZoomLevel += 1;
+
+            int elapsedMilliseconds = TimeSpan.FromTicks(DateTime.Now.Ticks - ticks).Milliseconds;
+            label1.Text = string.Format("{0}: {1}", mapControl.ZoomLevel, elapsedMilliseconds);
+        }
+
+        private void button2_Click(object sender, EventArgs e)
+        {
+            long ticks = DateTime.Now.Ticks;
+            mapControl.ZoomLevel -= 1;
+
+            int elapsedMilliseconds = TimeSpan.FromTicks(DateTime.Now.Ticks - ticks).Milliseconds;
+            label1.Text = string.Format("{0}: {1}", mapControl.ZoomLevel, elapsedMilliseconds);
+        }
+
+
+    }
+}

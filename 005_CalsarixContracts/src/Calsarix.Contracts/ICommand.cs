@@ -1,0 +1,13 @@
+using System;
+
+namespace Calsarix.Contracts
+{
+    public interface ICommand
+    {
+        void Execute();
+
+        void Execute(object parametr);
+
+        Action<object> Action { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+namespace Calsarix.Contracts
+{
+    using System.Collections.Generic;
+
+    public interface IDatabaseService : IService
+    {
+        void AddOption(string key, string value);
+
+        void AddRecentFile(IRecentFile file);
+
+        string GetOption(string key);
+
+        List<IRecentFile> GetRecentFiles();
+
+        List<IRecentFile> GetRecentFiles(int numberOfRecent);
+
+        IRecentFile GetRecentFile(string fileName);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Calsarix.Contracts
+{
+    public interface IExtension
+    {
+        void Initialize();
+
+        void Unload();
+    }
+}

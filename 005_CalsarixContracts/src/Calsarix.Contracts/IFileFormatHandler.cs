@@ -1,0 +1,21 @@
+using System;
+using Calsarix.Library;
+using Calsarix.Library.Draw;
+
+namespace Calsarix.Contracts
+{
+    public interface IFileFormatHandler 
+    {
+        string FormatName { get; set; }
+
+        string[] FormatExtensions { get; set; }
+
+        string CurrentlyOpened { get; set; }
+
+        Action<string> Open { get; set; }
+
+        Action Close { get; set; }
+
+        bool IsMapFormat { get; set; }
+    }
+}

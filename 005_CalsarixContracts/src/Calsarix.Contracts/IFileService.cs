@@ -1,0 +1,11 @@
+namespace Calsarix.Contracts
+{
+    public interface IFileService : IService
+    {
+        void OpenFile(string filePath, string format);
+
+        void OpenFileWithDialog();
+
+        void CloseAll();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Calsarix.Contracts
+{
+    public interface IMenuCommand : ICommand
+    {
+        string Header { get; set; }
+        bool IsEnabled { get; set; }
+        string RegistreBefore { get; set; }
+        string RegistreAfter { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Calsarix.Contracts
+{
+    public interface IService
+    {
+        bool IsInitialized { get; }
+
+        void InitializeService();
+
+        void UnloadService();
+    }
+}

@@ -1,0 +1,13 @@
+namespace Calsarix.Contracts
+{
+    public enum StatusBarItemType
+    {
+        Text,
+        
+        Icon,
+        
+        TextAndIcon,
+
+        ProgressBar
+    }
+}

@@ -1,0 +1,10 @@
+namespace Calsarix.Library.Contracts
+{
+    /// <summary>
+    /// Common menu item with IMenuCommand
+    /// </summary>
+    public interface IMenuItem
+    {
+        IMenuCommand Command { get; set; }
+    }
+}

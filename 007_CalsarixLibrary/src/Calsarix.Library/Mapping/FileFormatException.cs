@@ -1,0 +1,11 @@
+namespace Calsarix.Library
+{
+    public class FileFormatException : System.IO.IOException
+    {
+        public FileFormatException(string message)
+            : base(message)
+        {
+            return;
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Drawing;
+
+namespace Calsarix.Library.Style
+{
+    public class PolygonTemplate : ITemplate
+    {
+        private Byte minZoom;
+        public Byte MinZoom
+        {
+            get { return minZoom; }
+            set { this.minZoom = value; }
+        }
+
+        private Byte maxZoom;
+        public Byte MaxZoom
+        {
+            get { return maxZoom; }
+            set { this.maxZoom = value; }
+        }
+        
+        private SolidBrush fillColor;
+        public SolidBrush Color
+        {
+            get { return fillColor; }
+            set { this.fillColor = value; }
+        }
+
+        private SolidBrush borderColor;
+        public SolidBrush BorderColor
+        {
+            get { return borderColor; }
+            set { this.borderColor = value; }
+        }
+
+        private ZoomFactor[] borderWidth;
+        public ZoomFactor[] BorderWidth
+        {
+            get { return borderWidth; }
+            set { this.borderWidth = value; }
+        }
+
+        private float[] borderDashes;
+        public float[] BorderDashes
+        {
+            get { return this.borderDashes; }
+            set { this.borderDashes = value; }
+        }
+        
+        private sbyte zIndex;
+        public sbyte ZIndex
+        {
+            get { return zIndex; }
+            set { this.zIndex = value; }
+        }
+
+        public PolygonTemplate()
+            : base()
+        {
+            this.ZIndex = 0;
+        }
+    }
+}

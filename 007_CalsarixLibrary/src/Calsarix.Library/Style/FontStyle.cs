@@ -1,0 +1,11 @@
+namespace Calsarix.Library.Style
+{
+  public enum FontStyle
+  {
+    Regular,
+    Bold,
+    Italic,
+    Underline,
+    Strikeout
+  }
+}

@@ -1,0 +1,149 @@
+using System;
+using Gtk;
+
+namespace Calsarix.Osm.Converter
+{
+	public class ConvertWindow : Gtk.Window
+	{
+		private Gtk.VBox vbox1;
+		private Gtk.Label label1;
+		private Gtk.VPaned vpaned4;
+		private Gtk.VBox vbox2;
+		private Gtk.Label label3;
+		private Gtk.FileChooserButton sourceFileChooserButton;
+		private Gtk.Label label2;
+		private Gtk.FileChooserButton destinationFileChooserButton1;
+		private Gtk.ProgressBar convertProgressBar;
+		private Gtk.HBox hbox1;
+		private Gtk.Button convertButton;
+		private Gtk.Button cancelButton;
+
+		protected virtual void Build ()
+		{
+			Stetic.Gui.Initialize (this);
+			// Widget Calsarix.Osm.Converter.ConvertWindow
+			this.Name = "Calsarix.Osm.Converter.ConvertWindow";
+			this.Title = Mono.Unix.Catalog.GetString ("ConvertWindow");
+			this.WindowPosition = Gtk.WindowPosition.CenterOnParent;
+			this.BorderWidth = ((uint)(9));
+			// Container child Calsarix.Osm.Converter.ConvertWindow.Gtk.Container+ContainerChild
+			this.vbox1 = new Gtk.VBox ();
+			this.vbox1.Name = "vbox1";
+			this.vbox1.Spacing = 6;
+			// Container child vbox1.Gtk.Box+BoxChild
+			this.label1 = new Gtk.Label ();
+			this.label1.Name = "label1";
+			this.label1.Xalign = 0F;
+			this.label1.LabelProp = Mono.Unix.Catalog.GetString ("label1");
+			this.vbox1.Add (this.label1);
+			Gtk.Box.BoxChild w1 = ((Gtk.Box.BoxChild)(this.vbox1 [this.label1]));
+			w1.Position = 0;
+			w1.Expand = false;
+			w1.Fill = false;
+			// Container child vbox1.Gtk.Box+BoxChild
+			this.vpaned4 = new Gtk.VPaned ();
+			this.vpaned4.CanFocus = true;
+			this.vpaned4.Name = "vpaned4";
+			this.vpaned4.Position = 23;
+			// Container child vpaned4.Gtk.Paned+PanedChild
+			this.vbox2 = new Gtk.VBox ();
+			this.vbox2.Name = "vbox2";
+			this.vbox2.Spacing = 6;
+			// Container child vbox2.Gtk.Box+BoxChild
+			this.label3 = new Gtk.Label ();
+			this.label3.Name = "label3";
+			this.label3.Xalign = 0F;
+			this.label3.LabelProp = Mono.Unix.Catalog.GetString ("label3");
+			this.vbox2.Add (this.label3);
+			Gtk.Box.BoxChild w2 = ((Gtk.Box.BoxChild)(this.vbox2 [this.label3]));
+			w2.Position = 0;
+			w2.Expand = false;
+			w2.Fill = false;
+			// Container child vbox2.Gtk.Box+BoxChild
+			this.sourceFileChooserButton = new Gtk.FileChooserButton (Mono.Unix.Catalog.GetString ("Select A File"), Gtk.FileChooserAction.Open);
+			this.sourceFileChooserButton.Name = "sourceFileChooserButton";
+			this.vbox2.Add (this.sourceFileChooserButton);
+			Gtk.Box.BoxChild w3 = ((Gtk.Box.BoxChild)(this.vbox2 [this.sourceFileChooserButton]));
+			w3.Position = 1;
+			w3.Expand = false;
+			w3.Fill = false;
+			this.vpaned4.Add (this.vbox2);
+			this.vbox1.Add (this.vpaned4);
+			Gtk.Box.BoxChild w5 = ((Gtk.Box.BoxChild)(this.vbox1 [this.vpaned4]));
+			w5.Position = 1;
+			// Container child vbox1.Gtk.Box+BoxChild
+			this.label2 = new Gtk.Label ();
+			this.label2.Name = "label2";
+			this.label2.Xalign = 0F;
+			this.label2.LabelProp = Mono.Unix.Catalog.GetString ("label1");
+			this.vbox1.Add (this.label2);
+			Gtk.Box.BoxChild w6 = ((Gtk.Box.BoxChild)(this.vbox1 [this.label2]));
+			w6.Position = 2;
+			w6.Expand = false;
+			w6.Fill = false;
+			// Container child vbox1.Gtk.Box+BoxChild
+			this.destinationFileChooserButton1 = new Gtk.FileChooserButton (Mono.Unix.Catalog.GetString ("Select A File"), Gtk.FileChooserAction.Open);
+			this.destinationFileChooserButton1.Name = "destinationFileChooserButton1";
+			this.vbox1.Add (this.destinationFileChooserButton1);
+			Gtk.Box.BoxChild w7 = ((Gtk.Box.BoxChild)(this.vbox1 [this.destinationFileChooserButton1]));
+			w7.Position = 3;
+			w7.Expand = false;
+			w7.Fill = false;
+			// Container child vbox1.Gtk.Box+BoxChild
+			this.convertProgressBar = new Gtk.ProgressBar ();
+			this.convertProgressBar.Name = "convertProgressBar";
+			this.vbox1.Add (this.convertProgressBar);
+			Gtk.Box.BoxChild w8 = ((Gtk.Box.BoxChild)(this.vbox1 [this.convertProgressBar]));
+			w8.Position = 4;
+			w8.Expand = false;
+			w8.Fill = false;
+			w8.Padding = ((uint)(5));
+			// Container child vbox1.Gtk.Box+BoxChild
+			this.hbox1 = new Gtk.HBox ();
+			this.hbox1.Name = "hbox1";
+			this.hbox1.Spacing = 6;
+			// Container child hbox1.Gtk.Box+BoxChild
+			this.convertButton = new Gtk.Button ();
+			this.convertButton.CanFocus = true;
+			this.convertButton.Name = "convertButton";
+			this.convertButton.UseUnderline = true;
+			this.convertButton.BorderWidth = ((uint)(2));
+			this.convertButton.Label = Mono.Unix.Catalog.GetString ("Convert");
+			this.hbox1.Add (this.convertButton);
+			Gtk.Box.BoxChild w9 = ((Gtk.Box.BoxChild)(this.hbox1 [this.convertButton]));
+			w9.Position = 0;
+			w9.Expand = false;
+			w9.Fill = false;
+			// Container child hbox1.Gtk.Box+BoxChild
+			this.cancelButton = new Gtk.Button ();
+			this.cancelButton.CanFocus = true;
+			this.cancelButton.Name = "cancelButton";
+			this.cancelButton.UseUnderline = true;
+			this.cancelButton.BorderWidth = ((uint)(2));
+			this.cancelButton.Label = Mono.Unix.Catalog.GetString ("Cancel");
+			this.hbox1.Add (this.cancelButton);
+			Gtk.Box.BoxChild w10 = ((Gtk.Box.BoxChild)(this.hbox1 [this.cancelButton]));
+			w10.Position = 2;
+			w10.Expand = false;
+			w10.Fill = false;
+			this.vbox1.Add (this.hbox1);
+			Gtk.Box.BoxChild w11 = ((Gtk.Box.BoxChild)(this.vbox1 [this.hbox1]));
+			w11.Position = 5;
+			w11.Expand = false;
+			w11.Fill = false;
+			this.Add (this.vbox1);
+			if ((this.Child != null)) {
+				this.Child.ShowAll ();
+			}
+			this.DefaultWidth = 400;
+			this.DefaultHeight = 300;
+			this.Show ();
+		}
+
+		public ConvertWindow () :
+				base (Gtk.WindowType.Toplevel)
+		{
+			this.Build ();
+		}
+	}
+}

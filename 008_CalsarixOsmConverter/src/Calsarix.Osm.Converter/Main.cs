@@ -1,0 +1,16 @@
+using System;
+using Gtk;
+
+namespace Calsarix.Osm.Converter
+{
+	class MainClass
+	{
+		public static void Main (string[] args)
+		{
+			Application.Init ();
+			ConvertWindow win = new ConvertWindow ();
+			win.Show ();
+			Application.Run ();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Calsarix.Osm
+{
+    public enum AreaSize : int
+    {
+        Small, Large
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Calsarix.Osm.Converter
+{
+    public enum ConvertStatus
+    {
+        ParsingXml,
+        CreatingIndex,
+        Saving
+    }
+}
