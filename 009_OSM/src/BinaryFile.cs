@@ -12,7 +12,7 @@ namespace Calsarix.Osm
 
 // Points out in what part of the file starting point is located
 // Minimize the number of seek operations
-public enum FileBeginning{Header = 0, Index, Data, EndOfFile};
+public enum FileBeginning{Header = 0, Index, Data, EndOfFile, WayOffset, NumberOfWays};
 
 /// <summary>
 /// Value-type of Osm value tags
@@ -133,7 +133,14 @@ public class BinaryFile : IDisposable
          break;
 
       case FileBeginning.EndOfFile:
+      // the ways begin after the last node
+      case FileBeginning.NumberOfWays:
          this.fileStream.Seek(0, SeekOrigin.End);
+         break;
+
+      // the nodes begin after the offset of the first way
+      case FileBeginning.WayOffset:
+         this.fileStream.Seek(HeaderSize + this.indexSize + OffsetSize, SeekOrigin.Begin);
          break;
       }
    }

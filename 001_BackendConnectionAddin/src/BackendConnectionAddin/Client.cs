@@ -11,7 +11,7 @@ namespace Calsarix.BackendConnection
     {
         private EndpointAddress duplexAddress;
         private EndpointAddress simpleAddress;
-        private NetNamedPipeBinding binding;
+        private NetTcpBinding binding;
         private DuplexChannelFactory<IUpdateEventService> duplexProxy;
         private ChannelFactory<IBackEndService> simpleProxy;
         private UpdateCallback updateCallback;
@@ -43,9 +43,9 @@ namespace Calsarix.BackendConnection
         public Client()
         { 
             updateCallback = new UpdateCallback();
-            duplexAddress = new EndpointAddress("net.pipe://localhost/CalsarixPipeDuplex");
-            simpleAddress = new EndpointAddress("net.pipe://localhost/CalsarixPipeSimple");
-            binding = new NetNamedPipeBinding();
+            duplexAddress = new EndpointAddress("net.tcp://localhost:8001/CalsarixTcpDuplex");
+            simpleAddress = new EndpointAddress("net.tcp://localhost:8009/CalsarixTcpSimple");
+            binding = new NetTcpBinding();
             clientId = Guid.NewGuid();
             simpleProxy = new ChannelFactory<IBackEndService>(binding, simpleAddress);
         }
@@ -60,6 +60,7 @@ namespace Calsarix.BackendConnection
             }
             catch (Exception e)
             {
+                duplexProxy = null;
                 loggingService.LogError(e.Message);
                 IStatusBarItem item1 = statusBarService.RegisterItem(StatusBarItemType.Text, 1);
                 item1.Text = "Cannot connect to the back end.";
@@ -71,7 +72,7 @@ namespace Calsarix.BackendConnection
             if (duplexProxy != null)
             {
                 duplexServiceChannel.Unsubscribe(clientId.ToString());
-                duplexProxy.Close();
+                duplexProxy.Abort();
             }
         }
 

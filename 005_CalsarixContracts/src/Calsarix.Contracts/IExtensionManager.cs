@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Calsarix.Library.Plugins;
 
 namespace Calsarix.Contracts
 {

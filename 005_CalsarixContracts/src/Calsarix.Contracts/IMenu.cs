@@ -1,5 +1,4 @@
 using Calsarix.Library;
-using Calsarix.Library.Collections;
 
 namespace Calsarix.Contracts
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Calsarix.Library;
-using Calsarix.Library.Drawing;
 using Calsarix.Library.Geometry;
 using Calsarix.Library.Navigation;
 using Calsarix.Library.Style;

@@ -1,5 +1,4 @@
 using System;
-using Calsarix.Library.Collections;
 
 namespace Calsarix.Contracts
 {

@@ -1,6 +1,5 @@
 using System;
 using Calsarix.Library;
-using Calsarix.Library.Collections;
 
 namespace Calsarix.Contracts
 {

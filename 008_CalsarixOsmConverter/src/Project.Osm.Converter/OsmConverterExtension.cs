@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel.Composition;
 using Calsarix.Library;
-using Calsarix.Library.Contracts;
+using Calsarix.Contracts;
 
 namespace Calsarix.Osm.Converter
 {
@@ -33,7 +33,7 @@ namespace Calsarix.Osm.Converter
                 RegistreBefore = "Exit",
                 Action = (parametr) => openConverterDialog()
             };
-            menuService.RegisterMenuItem(MenuType.WindowMainMenu, command);
+            menuService.RegisterMenuItem(MenuType.ApplicationMenu, command);
         }
 
         private void openConverterDialog()

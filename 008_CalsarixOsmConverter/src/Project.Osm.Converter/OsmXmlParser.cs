@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using Calsarix.Library;
+using Calsarix.Library.Navigation;
 using System.Xml.Linq;
 
 namespace Calsarix.Osm.Converter

@@ -17,6 +17,9 @@ namespace Calsarix.Communication
         private const string DuplexHttpHostAdress = @"http://localhost:8000";
         private const string HttpHostAdress = @"http://localhost:8008";
 
+        private const string DuplexTcpHostAdress = @"net.tcp://localhost:8001";
+        private const string TcpHostAdress = @"net.tcp://localhost:8009";
+
         #endregion
 
         #region Fields
@@ -61,21 +64,22 @@ namespace Calsarix.Communication
 
         private void initializeSimpleHost()
         {
-            Uri[] baseAdresses = new Uri[] { new Uri(HttpHostAdress), new Uri(PipeHostAdress) };
+            Uri[] baseAdresses = new Uri[] { new Uri(HttpHostAdress), new Uri(PipeHostAdress), new Uri(TcpHostAdress) };
             var ifaceType = typeof(Contracts.Communication.IBackEndService);
             simpleHost = new ServiceHost(simpleService, baseAdresses);
             simpleHost.AddServiceEndpoint(ifaceType, new WSHttpBinding(), "CalsarixHttpSimple");
             simpleHost.AddServiceEndpoint(ifaceType, new NetNamedPipeBinding(), "CalsarixPipeSimple");
+            simpleHost.AddServiceEndpoint(ifaceType, new NetTcpBinding(), "CalsarixTcpSimple");
             simpleHost.Open();
             Console.WriteLine("Simple service started...");
         }
 
         private void initializeDuplexHost()
         {
-            Uri[] baseAdresses = new Uri[] { new Uri(DuplexHttpHostAdress), new Uri(PipeHostAdress) };
+            Uri[] baseAdresses = new Uri[] { new Uri(DuplexTcpHostAdress), new Uri(PipeHostAdress) };
             var ifaceType = typeof(Contracts.Communication.IUpdateEventService);
             duplexHost = new ServiceHost(duplexService, baseAdresses);
-            duplexHost.AddServiceEndpoint(ifaceType, new WSDualHttpBinding(), "CalsarixHttpDuplex");
+            duplexHost.AddServiceEndpoint(ifaceType, new NetTcpBinding(), "CalsarixTcpDuplex");
             duplexHost.AddServiceEndpoint(ifaceType, new NetNamedPipeBinding(), "CalsarixPipeDuplex");
             duplexHost.Open();
             Console.WriteLine("Duplex service started...");

@@ -88,9 +88,9 @@ namespace Calsarix.BackEnd.Services
             elementRepository.SaveOrUpdate(element);
         }
 
-        public void UpdateElement()
+        public void UpdateElement(MapElement element)
         {
-
+            elementRepository.SaveOrUpdate(element);
         }
 
         public MapElement GetElement(int elementId)

@@ -28,6 +28,6 @@ namespace Calsarix.BackEnd.Services
         void InsertElement(MapElement element);
         bool IsInitialized { get; }
         void UnloadService();
-        void UpdateElement();
+        void UpdateElement(MapElement element);
     }
 }

@@ -124,7 +124,7 @@ namespace Calsarix.Core.Render
                     }
                     switch (renderLayers[i].Style.Target)
                     {
-                        case MapElement.Line:
+                        case MapElement.Way:
                             drawPolyline(renderLayers[i], renderLayers[i].IsCasing);
                             break;
                         case MapElement.Node:
@@ -172,13 +172,13 @@ namespace Calsarix.Core.Render
 
             using (Pen outlinePen = new Pen(Color.White, 2))
             {
-                using (Font font = new Font(new FontFamily("Segoe UI"), style.TextTemplate.FontSize, FontStyle.Bold, GraphicsUnit.Pixel))
+                using (Font font = new Font(new FontFamily("Segoe UI"), style.TextTemplate.FontSize, System.Drawing.FontStyle.Bold, GraphicsUnit.Pixel))
                 {
                     SizeF textSize = drawingArea.MeasureString(text, font);
                     PointF textCenter = new PointF(position.X - textSize.Width / 2, position.Y - textSize.Height / 2);
                     using (GraphicsPath graphPath = new GraphicsPath())
                     {
-                        graphPath.AddString(text, font.FontFamily, (int)FontStyle.Bold, font.Size, textCenter, sf);
+                        graphPath.AddString(text, font.FontFamily, (int)System.Drawing.FontStyle.Bold, font.Size, textCenter, sf);
                         drawingArea.DrawPath(outlinePen, graphPath);
                     }
 

@@ -145,7 +145,7 @@ namespace Calsarix.Core.Services
                 RegistreAfter = "Open",
                 RegistreBefore = "Exit",
             };
-            IMenuItem item = menuService.RegisterMenuItem(MenuType.Main, recentFilesCommand);
+            IMenuItem item = menuService.RegisterMenuItem(MenuType.ApplicationMenu, recentFilesCommand);
             foreach (var recentFile in recentFiles)
             {
                 IMenuCommand command = new MenuCommand()
@@ -169,7 +169,7 @@ namespace Calsarix.Core.Services
                 RegistreBefore = "Recent Files;Exit",
                 Action = (parametr) => OpenFileWithDialog()
             };
-            menuService.RegisterMenuItem(MenuType.Main, command);
+            menuService.RegisterMenuItem(MenuType.ApplicationMenu, command);
         }
         /// <summary>
         /// Close file in specific file format handler

@@ -44,7 +44,7 @@ namespace Calsarix.Core.Services
                     applicationMenu.AddItem(menuItem, insertPosition);
                     break;
 
-                case MenuType.Toggle:
+                case MenuType.SideMenu:
                     insertPosition = findInsertIndex(sideMenu, menuCommand.RegistreBefore, menuCommand.RegistreAfter);
                     sideMenu.AddItem(menuItem, insertPosition);
                     break;
@@ -71,7 +71,7 @@ namespace Calsarix.Core.Services
 
         public IMenuItem RegisterSubMenuItem(IMenuItem parentItem, IMenuCommand menuCommand)
         {
-            IMenuItem menuItem = MenuItemFactory.Create(MenuType.Button, menuCommand);
+            IMenuItem menuItem = MenuItemFactory.Create(MenuType.SubMenu, menuCommand);
             parentItem.AddItem(menuItem, 0);
 
             return menuItem;
@@ -168,7 +168,7 @@ namespace Calsarix.Core.Services
                 IsEnabled = true,
                 Action = (object parametr) => { this.applicationService.IsFullScreen = !this.applicationService.IsFullScreen; },
             };
-            this.RegisterMenuItem(MenuType.Toggle, fullScreenCmd);
+            this.RegisterMenuItem(MenuType.SideMenu, fullScreenCmd);
 
             // Exit item
             IMenuCommand exitCmd = new MenuCommand

@@ -18,6 +18,10 @@ namespace Calsarix.Library.Style
     /// <summary>
     /// The style applies to areas.
     /// </summary>
-    Area
+    Area,
+    /// <summary>
+    /// The style applies to tracked objects.
+    /// </summary>
+    Person
   }
 }

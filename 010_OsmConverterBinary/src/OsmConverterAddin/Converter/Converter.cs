@@ -1,5 +1,4 @@
 using Calsarix.Library.Geometry;
-using Calsarix.Library.IO;
 using Calsarix.Library.Navigation;
 using System;
 using System.Collections.Generic;
@@ -79,6 +78,11 @@ namespace Calsarix.Osm.Converter
             backgroundWorker.ReportProgress(percentageConverted+=5);
             int numberOfNodes = convertNodes();
             int numberOfWays = convertWays();
+            if (e.Cancel = backgroundWorker.CancellationPending)
+            {
+                File.Delete(tempFilePath);
+                return;
+            }
             //Merge files
             using (BinaryFile saveToFile = new BinaryFile(binaryFilePath, FileAccess.Write))
             {
@@ -89,7 +93,7 @@ namespace Calsarix.Osm.Converter
                 saveToFile.Write(index);
                 using (BinaryFile readFromFile = new BinaryFile(tempFilePath, FileAccess.Read))
                 {
-                    readFromFile.SetPosition(FileBeginning.WayOffset);
+                    readFromFile.SetPosition(FileBeginning.Data);
                     while (true)
                     {
                         byte[] buffer = readFromFile.ReadBigBlock();
@@ -111,7 +115,7 @@ namespace Calsarix.Osm.Converter
                 saveToFile.WriteHeader(MajorVersion, MinorVersion, 0, 0, 0, 0, 0, 0, 0);
                 saveToFile.SetPosition(FileBeginning.WayOffset);
                 int progress = Math.Max(1, nodes.Count / 15);
-                for (int i = 0; i < nodes.Count; i++)
+                for (int i = 0; i < nodes.Count && !backgroundWorker.CancellationPending; i++)
                 {
                     uint offset = saveToFile.Write(nodes[i]);
                     insertToIndex(nodes[i], offset);
@@ -131,7 +135,7 @@ namespace Calsarix.Osm.Converter
                 saveToFile.SetPosition(FileBeginning.NumberOfWays);
                 saveToFile.WriteWayStartOffset();
                 int progress = Math.Max(1, ways.Count / 55);
-                for (int i = 0; i < ways.Count; i++)
+                for (int i = 0; i < ways.Count && !backgroundWorker.CancellationPending; i++)
                 {
                     uint offset = saveToFile.Write(ways[i]);
                     insertToIndex(ways[i], offset);

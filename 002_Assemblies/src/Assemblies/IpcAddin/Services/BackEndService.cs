@@ -46,12 +46,14 @@ namespace Calsarix.Communication
 
         public bool InsertMapObject(MapElement mapObject)
         {
-            throw new NotImplementedException();
+            databaseService.InsertElement(mapObject);
+            return true;
         }
 
         public bool UpdateMapObject(MapElement mapObject)
         {
-            throw new NotImplementedException();
+            databaseService.UpdateElement(mapObject);
+            return true;
         }
 
         #endregion

@@ -39,7 +39,7 @@ namespace Calsarix.Core.Render
       
             switch (style.Target)
             {
-                case MapElement.Line:
+                case MapElement.Way:
                     layerId = InfrastructureLayer;
                     layerId += this.getLevel(style.PolylineTemplate.ZIndex);
               
@@ -57,7 +57,7 @@ namespace Calsarix.Core.Render
                     layerId = LabelLayer;
                     this.addToCollection(layerId, renderPair);
                     break;
-                case MapElement.Polygon:
+                case MapElement.Area:
                     layerId = BackgroundLayer;
                     layerId += this.getLevel(style.PolygonTemplate.ZIndex);
                     this.addToCollection(layerId, renderPair);

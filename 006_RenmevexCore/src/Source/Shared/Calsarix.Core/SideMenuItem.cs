@@ -103,7 +103,7 @@ namespace Calsarix.Core
 
             graphics.DrawString(
                 this.Text,
-                new Font("Verdana", 14, FontStyle.Bold),
+                new Font("Verdana", 14, System.Drawing.FontStyle.Bold),
                 Brushes.WhiteSmoke,
                 this.Width / 2,
                 11,

@@ -55,7 +55,7 @@ namespace Calsarix.Project
                         BackgroundColor = StyleHelper.CreateBrush("#FFFFFF"),
                         Color = StyleHelper.CreateBrush("#0000FF"),
                         Size = 8,
-                        Type = SymbolType.Round
+                        Type = SymbolType.Circle
                     },
                     Target = Library.Style.MapElement.Person
                 };
