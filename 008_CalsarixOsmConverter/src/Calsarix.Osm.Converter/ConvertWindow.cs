@@ -140,10 +140,45 @@ namespace Calsarix.Osm.Converter
 			this.Show ();
 		}
 
+		private Converter converter;
+
 		public ConvertWindow () :
 				base (Gtk.WindowType.Toplevel)
 		{
 			this.Build ();
+			this.convertButton.Clicked += this.convertButton_Clicked;
+			this.cancelButton.Clicked += this.cancelButton_Clicked;
+		}
+
+		private void convertButton_Clicked (object sender, EventArgs e)
+		{
+			if (this.converter != null && this.converter.IsInProgress)
+				return;
+			this.converter = new Converter ();
+			try {
+				this.converter.Initialize (this.sourceFileChooserButton.Filename, this.destinationFileChooserButton1.Filename);
+			} catch (System.IO.FileNotFoundException ex) {
+				this.label1.LabelProp = ex.Message;
+				return;
+			}
+			this.label1.LabelProp = Mono.Unix.Catalog.GetString ("Converting...");
+			this.convertProgressBar.Fraction = 0;
+			this.converter.ConvertToBinary (
+				percent => Gtk.Application.Invoke ((s, a) => this.convertProgressBar.Fraction = Math.Min (1, percent / 100)),
+				cancelled => Gtk.Application.Invoke ((s, a) => this.showCompleted (cancelled)));
+		}
+
+		private void showCompleted (bool cancelled)
+		{
+			if (!cancelled)
+				this.convertProgressBar.Fraction = 1;
+			this.label1.LabelProp = Mono.Unix.Catalog.GetString (cancelled ? "Conversion cancelled." : "Conversion finished.");
+		}
+
+		private void cancelButton_Clicked (object sender, EventArgs e)
+		{
+			if (this.converter != null && this.converter.IsInProgress)
+				this.converter.CancelConver ();
 		}
 	}
 }

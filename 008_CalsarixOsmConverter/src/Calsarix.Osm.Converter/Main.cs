@@ -10,6 +10,7 @@ namespace Calsarix.Osm.Converter
 			Application.Init ();
 			ConvertWindow win = new ConvertWindow ();
 			win.Show ();
+			win.DeleteEvent += (o, a) => Application.Quit ();
 			Application.Run ();
 		}
 	}

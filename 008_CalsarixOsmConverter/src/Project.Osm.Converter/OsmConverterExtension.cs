@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel.Composition;
+using System.Threading;
 using Calsarix.Library;
 using Calsarix.Contracts;
 
@@ -14,6 +15,8 @@ namespace Calsarix.Osm.Converter
         [Import]
         private IApplicationService appService = null;
 
+        private Thread gtkThread;
+
         public void Initialize()
         {
             registreToMenu();
@@ -21,6 +24,8 @@ namespace Calsarix.Osm.Converter
 
         public void Unload()
         {
+            if (gtkThread != null)
+                Gtk.Application.Invoke((s, e) => Gtk.Application.Quit());
         }
 
         private void registreToMenu()
@@ -37,6 +42,23 @@ namespace Calsarix.Osm.Converter
         }
 
         private void openConverterDialog()
+        {
+            if (gtkThread != null)
+            {
+                Gtk.Application.Invoke((s, e) => showConverterWindow());
+                return;
+            }
+
+            gtkThread = new Thread(() =>
+            {
+                Gtk.Application.Init();
+                showConverterWindow();
+                Gtk.Application.Run();
+            }) { IsBackground = true };
+            gtkThread.Start();
+        }
+
+        private void showConverterWindow()
         {
             var window = new ConvertWindow() { Title = "OSM Binary Converter" };
             window.Show();

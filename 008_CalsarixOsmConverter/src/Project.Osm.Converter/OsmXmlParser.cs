@@ -123,6 +123,8 @@ namespace Calsarix.Osm.Converter
         /// </summary>
         public List<OsmNode> GetNodes()
         {
+            if (nodes == null)
+                readNodes();
             var list = nodes.Where(n => n.Value.Attributes.Any()).Select(n => n.Value).ToList();
             return list;
         }

@@ -312,6 +312,7 @@ namespace Calsarix.Core.Controls
             Library.Geometry.Point point = TileSystem.Wgs84ToScreenPoint(
                 this.MapCenter, this.ZoomLevel);
 
+            this.ScaleFactor = 1.0f;
             double newAreaLeft = point.X - (this.Width / 2);
             double newAreaTop = point.Y - (this.Height / 2);
       
@@ -408,6 +409,7 @@ namespace Calsarix.Core.Controls
         private void setMapCenterAfterZoom()
         {
             this.ZoomLevel = this.newZoomLevel;
+            this.newZoomLevel = 0;
         }
 
         private Wgs84 convertToWgs84(PointF mousePosition)

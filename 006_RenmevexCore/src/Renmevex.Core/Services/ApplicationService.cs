@@ -25,7 +25,7 @@ namespace Calsarix.Core.Services
 
         public void Shutdown()
         {
-            Application.Exit();
+            ((Form)this.MainWindow).Close();
         }
 
         public bool IsFullScreen 

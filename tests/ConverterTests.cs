@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Calsarix.Library.Navigation;
+using Calsarix.Osm;
+using Calsarix.Osm.Converter;
+using Xunit;
+
+namespace Calsarix.Tests
+{
+    public class ConverterTests
+    {
+        internal static string Convert(string source)
+        {
+            string destination = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".osmb");
+            var converter = new Converter();
+            converter.Initialize(source, destination);
+            bool? cancelled = null;
+            var done = new ManualResetEvent(false);
+            converter.ConvertToBinary(percent => { }, c => { cancelled = c; done.Set(); });
+            Assert.True(done.WaitOne(TimeSpan.FromSeconds(60)));
+            Assert.False(cancelled);
+            return destination;
+        }
+
+        internal static string DataFile(string name)
+        {
+            return Path.Combine(Path.GetDirectoryName(typeof(ConverterTests).Assembly.Location), "data", name);
+        }
+
+        [Fact]
+        public void ConvertedMapReadsBackNodeForNodeAndWayForWay()
+        {
+            string map = Convert(DataFile("small.osm"));
+
+            using (var file = new BinaryFile(map))
+            {
+                Assert.Equal(50.07f, file.Header.MinLatitude, 4);
+                Assert.Equal(14.40f, file.Header.MinLongitude, 4);
+                Assert.Equal(50.10f, file.Header.MaxLatitude, 4);
+                Assert.Equal(14.45f, file.Header.MaxLongitude, 4);
+                Assert.Equal(3, file.Header.NodeCount);
+                Assert.Equal(2, file.Header.WayCount);
+
+                Dictionary<long, uint> index = file.ReadIndex();
+                var blocks = index.Values.Select(offset => file.ReadTile(offset)).ToList();
+                Assert.Equal(new uint[] { 1, 2, 3 }, blocks.SelectMany(b => b.Nodes).Select(n => n.Id).Distinct().OrderBy(i => i));
+                Assert.Equal(new uint[] { 100, 200 }, blocks.SelectMany(b => b.Ways).Select(w => w.Id).Distinct().OrderBy(i => i));
+
+                long roadTile = TileSystem.ConvertToQuadKey(new Wgs84(14.4480f, 50.0980f), 14);
+                TileBlock block = file.ReadTile(index[roadTile]);
+                OsmWay road = block.Ways.Single(w => w.Id == 100);
+                Assert.Equal(new[] { "highway=primary", "name=Main Road" }, road.Attributes.Select(a => a.ToString()));
+                Assert.Equal(3, road.Nodes.Count);
+                Assert.Equal(14.4250f, road.Nodes[1].Longtitude, 4);
+                Assert.Equal(50.0980f, road.Nodes[2].Latitude, 4);
+
+                OsmNode town = blocks.SelectMany(b => b.Nodes).First(n => n.Id == 1);
+                Assert.Equal(new[] { "place=town", "name=Calsaring" }, town.Attributes.Select(a => a.ToString()));
+                Assert.Equal(50.0850f, town.Coordinates.Latitude, 4);
+                Assert.Equal(new[] { "place=village", "name=Lowfield" },
+                    blocks.SelectMany(b => b.Nodes).First(n => n.Id == 2).Attributes.Select(a => a.ToString()));
+            }
+            File.Delete(map);
+        }
+
+        [Fact]
+        public void MissingSourceIsRefused()
+        {
+            Assert.Throws<FileNotFoundException>(() => new Converter().Initialize("missing.osm", "missing.osmb"));
+        }
+    }
+}
