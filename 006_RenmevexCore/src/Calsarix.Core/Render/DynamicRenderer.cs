@@ -58,7 +58,7 @@ namespace Calsarix.Core.Render
         /// <param name="dynamicObject">Dynamic object</param>
         public void AddObject(IDynamicMapObject dynamicObject)
         {
-            Items.Add(dynamicObject.Id, dynamicObject);
+            map.InvokeIfRequired(m => { Items.Add(dynamicObject.Id, dynamicObject); m.Invalidate(); });
         }
         /// <summary>
         /// Update object on map

@@ -68,8 +68,8 @@ namespace Calsarix.Project
         [Export("CloseProjectHandler", typeof(Action))]
         public void CloseProject()
         {
-            
-
+            ipcService.CoordinatesUpdated -= ipcService_CoordinatesUpdated;
+            project = null;
         }
     }
 }

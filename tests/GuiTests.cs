@@ -1,0 +1,84 @@
+using System;
+using System.ComponentModel.Composition.Hosting;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Calsarix.Contracts;
+using Calsarix.Core;
+using Calsarix.Core.Controls;
+using Calsarix.Library;
+using Calsarix.WinForm;
+using Xunit;
+
+namespace Calsarix.Tests
+{
+    public class GuiTests
+    {
+        private static T[] controls<T>(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => controls<T>(c).Concat(c is T ? new[] { (T)(object)c } : new T[0])).ToArray();
+        }
+
+        private static string[] headers(IMenu menu)
+        {
+            return Enumerable.Range(0, menu.Count).Select(i => menu[i].Command.Header).ToArray();
+        }
+
+        private static void mouse(MapControl map, string handler, MouseButtons button, int x, int y)
+        {
+            typeof(MapControl).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(map, new object[] { new MouseEventArgs(button, 1, x, y, 0) });
+        }
+
+        [Fact]
+        public void MainWindowOpensWithSideMenuMapStatusBarZoomAndFullScreen()
+        {
+            log4net.Config.XmlConfigurator.Configure(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calsarix.GUI.exe.config")));
+            Hosts.Folder();
+            MainForm mainWindow;
+            CompositionContainer container;
+            Hosts.StartGui(out mainWindow, out container);
+
+            SideMenuItem[] sideMenu = controls<SideMenuItem>(mainWindow);
+            Assert.Equal(new[] { "Li", "FS" }, sideMenu.Select(i => i.Text));
+            Assert.Equal(new[] { "Open", "Recent Files", "OSM Binary Converter", "Exit" }, headers((ApplicationMenuControl)sideMenu[0]));
+            MapControl map = controls<MapControl>(mainWindow).Single();
+            StatusBarControl statusBar = controls<StatusBarControl>(mainWindow).Single();
+            Assert.Contains("Cannot connect to the back end.", statusBar.Controls.Cast<Control>().Select(c => c.Text));
+            LogManagerShutdown();
+            Assert.Contains("ERROR Calsarix.Core.Services.LoggingService", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calsarix.log")));
+
+            Button plus = controls<Button>(mainWindow).Single(b => b.Text == "+");
+            Button minus = controls<Button>(mainWindow).Single(b => b.Text == "-");
+            Label zoomLabel = controls<Label>(mainWindow).Single(l => l.Name == "label1");
+            plus.PerformClick();
+            plus.PerformClick();
+            minus.PerformClick();
+            Assert.Equal(1, map.ZoomLevel);
+            Assert.StartsWith("1:", zoomLabel.Text);
+
+            mouse(map, "OnMouseMove", MouseButtons.None, 100, 100);
+            Assert.Contains(statusBar.Controls.Cast<Control>(), c => c.Text.StartsWith("Lon: "));
+            var centre = map.MapCenter;
+            mouse(map, "OnMouseDown", MouseButtons.Left, 100, 100);
+            mouse(map, "OnMouseMove", MouseButtons.Left, 160, 140);
+            mouse(map, "OnMouseUp", MouseButtons.Left, 160, 140);
+            Assert.True(map.MapCenter.Longtitude < centre.Longtitude && map.MapCenter.Latitude > centre.Latitude);
+
+            sideMenu[1].PerformClick();
+            Assert.True(mainWindow.IsFullScreen);
+            Assert.Equal(FormBorderStyle.None, mainWindow.FormBorderStyle);
+            sideMenu[1].PerformClick();
+            Assert.False(mainWindow.IsFullScreen);
+
+            mainWindow.Close();
+        }
+
+        private static void LogManagerShutdown()
+        {
+            log4net.LogManager.Flush(1000);
+        }
+    }
+}
