@@ -73,7 +73,29 @@ namespace Calsarix.Tests
             sideMenu[1].PerformClick();
             Assert.False(mainWindow.IsFullScreen);
 
-            mainWindow.Close();
+            Hosts.ExitGui(mainWindow);
+        }
+
+        [Fact]
+        public void MenuServicePlacesItemsBeforeAndAfterTheNamedOnes()
+        {
+            Hosts.Folder();
+            MainForm mainWindow;
+            CompositionContainer container;
+            Hosts.StartGui(out mainWindow, out container);
+            IMenuService menuService = container.GetExportedValue<IMenuService>();
+
+            menuService.RegisterMenuItem(MenuType.ApplicationMenu, new MenuCommand { Header = "Save", RegistreAfter = "Open", RegistreBefore = "Exit" });
+            menuService.RegisterMenuItem(MenuType.ApplicationMenu, new MenuCommand { Header = "First", RegistreBefore = "Missing;Open" });
+            menuService.RegisterMenuItem(MenuType.ApplicationMenu, new MenuCommand { Header = "Last", RegistreAfter = "Exit" });
+            IMenuItem side = menuService.RegisterMenuItem(MenuType.SideMenu, new MenuCommand { Header = "Sd" });
+            menuService.RegisterSubMenuItem(side, new MenuCommand { Header = "Sub" });
+
+            Assert.Equal(new[] { "First", "Open", "Recent Files", "OSM Binary Converter", "Save", "Exit", "Last" },
+                headers(MapTests.FindMenu(mainWindow)));
+            Assert.Contains(side, controls<SideMenuItem>(mainWindow));
+            Assert.Equal("Sub", side[0].Command.Header);
+            Hosts.ExitGui(mainWindow);
         }
 
         private static void LogManagerShutdown()

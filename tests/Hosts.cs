@@ -59,6 +59,12 @@ namespace Calsarix.Tests
             return startUp;
         }
 
+        public static void ExitGui(MainForm mainWindow)
+        {
+            MapTests.MenuCommand(mainWindow, "Exit").Execute();
+            Application.DoEvents();
+        }
+
         public static object StartBackEnd(out CompositionContainer container)
         {
             extensions("IpcAddin");

@@ -1,0 +1,111 @@
+using System;
+using System.ComponentModel.Composition.Hosting;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Calsarix.Contracts;
+using Calsarix.Core.Controls;
+using Calsarix.Core.Services;
+using Calsarix.Library.Style;
+using Calsarix.Osm;
+using Calsarix.WinForm;
+using Xunit;
+
+namespace Calsarix.Tests
+{
+    public class MapTests
+    {
+        private static Bitmap buffer(CompositionContainer container)
+        {
+            object tileRenderer = Hosts.Field<object>(container.GetExportedValue<IRenderService>(), "tileRenderer");
+            return (Bitmap)tileRenderer.GetType().GetProperty("Buffer").GetValue(tileRenderer);
+        }
+
+        private static int drawnPixels(Bitmap bitmap)
+        {
+            int background = StyleHelper.CreateColor("#efefda").ToArgb();
+            int count = 0;
+            for (int x = 0; x < bitmap.Width; x += 2)
+                for (int y = 0; y < bitmap.Height; y += 2)
+                    if (bitmap.GetPixel(x, y).ToArgb() != background)
+                        count++;
+            return count;
+        }
+
+        internal static ApplicationMenuControl FindMenu(Control parent)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                var menu = control as ApplicationMenuControl ?? FindMenu(control);
+                if (menu != null)
+                    return menu;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void OpenedMapIsDrawnRedrawnOnZoomAndReopenedAtItsLastZoomAndCentre()
+        {
+            string map = ConverterTests.Convert(ConverterTests.DataFile("small.osm"));
+            Hosts.Folder();
+            MainForm mainWindow;
+            CompositionContainer container;
+            Hosts.StartGui(out mainWindow, out container);
+            IMapControl mapControl = container.GetExportedValue<IMapControl>("MainMapControl");
+            IFileService fileService = container.GetExportedValue<IFileService>();
+            IDatabaseService databaseService = container.GetExportedValue<IDatabaseService>();
+
+            fileService.OpenFile(map, "OSM binary format");
+            Assert.True(Hosts.WaitFor(() => buffer(container) != null));
+            Assert.Equal(12, mapControl.ZoomLevel);
+            Assert.True(drawnPixels(buffer(container)) > 100);
+
+            Bitmap first = buffer(container);
+            mapControl.ZoomLevel = 13;
+            Assert.NotSame(first, buffer(container));
+            Assert.True(drawnPixels(buffer(container)) > 100);
+            var centre = mapControl.MapCenter;
+
+            fileService.CloseAll();
+            mapControl.ZoomLevel = 5;
+            // what a Recent Files item does
+            fileService.OpenFile(map, "OSM binary format");
+            Assert.Equal(13, mapControl.ZoomLevel);
+            Assert.Equal(centre, mapControl.MapCenter);
+
+            mapControl.MapCenter = new Calsarix.Library.Navigation.Wgs84(14.43f, 50.09f);
+            Hosts.ExitGui(mainWindow);
+            Assert.True(mainWindow.IsDisposed);
+            Assert.Equal(50.09f, databaseService.GetRecentFile(map).LastCoordinates.Latitude, 4);
+            Assert.Equal(map, databaseService.GetRecentFiles().First().FileName);
+        }
+
+        internal static IMenuItem Item(MainForm mainWindow, string header)
+        {
+            ApplicationMenuControl menu = FindMenu(mainWindow);
+            return Enumerable.Range(0, menu.Count).Select(i => menu[i]).Single(i => i.Command.Header == header);
+        }
+
+        internal static IMenuCommand MenuCommand(MainForm mainWindow, string header)
+        {
+            return Item(mainWindow, header).Command;
+        }
+
+        [Fact]
+        public void StylePicksTheWayStyleAndTheNodeFallback()
+        {
+            var styles = new StyleDocument<Osm.Attribute>(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Style", "touristStyle.xml"));
+
+            StyleSheet road = styles.GetStyle(new[] { MapFeatures.ConvertToAttribute("name", "Main Road"), MapFeatures.ConvertToAttribute("highway", "primary") });
+            Assert.Equal(MapElement.Way, road.Target);
+            Assert.Equal(4, StyleHelper.GetWidth(road.PolylineTemplate.Width, 12));
+            Assert.Equal(MapElement.Area, styles.GetStyle(new[] { MapFeatures.ConvertToAttribute("landuse", "forest") }).Target);
+
+            Assert.Null(styles.GetStyle(new[] { MapFeatures.ConvertToAttribute("name", "Old Oak") }));
+            StyleSheet fallback = styles.GetStyle(new Osm.Attribute(43, (byte)12));
+            Assert.Equal(MapElement.Node, fallback.Target);
+            Assert.Equal("name", fallback.TextTemplate.TagToUse);
+        }
+    }
+}
