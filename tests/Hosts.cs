@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Reflection;
@@ -65,20 +67,36 @@ namespace Calsarix.Tests
             Application.DoEvents();
         }
 
-        public static object StartBackEnd(out CompositionContainer container)
+        /// <summary>
+        /// BackEnd.exe started from its output folder, as its user starts it, working in the current folder.
+        /// </summary>
+        public static Process StartBackEndProcess()
         {
-            extensions("IpcAddin");
-            Type programType = typeof(BackEnd.Database.NHibernateHelper).Assembly.GetType("Calsarix.BackEnd.Program");
-            object program = Activator.CreateInstance(programType, true);
-            programType.GetMethod("compose", Private).Invoke(program, null);
-            container = (CompositionContainer)programType.GetField("compositionContainer", Private).GetValue(program);
-            ((Contracts.IExtensionManager)programType.GetProperty("ExtensionManager").GetValue(program)).InitializeExtensions();
-            return program;
+            var startInfo = new ProcessStartInfo("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "BackEnd", "BackEnd.exe"))
+            {
+                WorkingDirectory = Directory.GetCurrentDirectory(),
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true
+            };
+            Process backEnd = Process.Start(startInfo);
+            string line;
+            while ((line = backEnd.StandardOutput.ReadLine()) != null && line != "All services running...")
+                Output.Add(line);
+            Output.Add(line);
+            return backEnd;
         }
 
-        public static void StopBackEnd(object program)
+        public static readonly List<string> Output = new List<string>();
+
+        public static bool StopBackEndProcess(Process backEnd)
         {
-            program.GetType().GetMethod("Close").Invoke(program, null);
+            if (!backEnd.HasExited)
+                backEnd.StandardInput.WriteLine();
+            if (backEnd.WaitForExit(10000))
+                return true;
+            backEnd.Kill();
+            return false;
         }
 
         public static T Field<T>(object owner, string name)

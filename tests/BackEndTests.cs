@@ -1,0 +1,98 @@
+using System;
+using System.ComponentModel.Composition.Hosting;
+using System.Data.SQLite;
+using System.Linq;
+using System.ServiceModel;
+using Calsarix.BackendConnection.Services;
+using Calsarix.Contracts.Communication;
+using Calsarix.Library;
+using Calsarix.WinForm;
+using Xunit;
+
+namespace Calsarix.Tests
+{
+    public class BackEndTests
+    {
+        internal static IBackEndService SimpleClient()
+        {
+            return new ChannelFactory<IBackEndService>(new NetTcpBinding(), "net.tcp://localhost:8009/CalsarixTcpSimple").CreateChannel();
+        }
+
+        internal static MapElement Element(int id, string info)
+        {
+            return new MapElement { Id = id, Info = info, Comment = string.Empty, Type = MapElementType.Moving };
+        }
+
+        // positions come from the back end's own InsertCoordinates, inside its process: with the back end stopped, they are written to its database here
+        private static void insertCoordinates(float latitude, float longitude, DateTime time, int elementId)
+        {
+            using (var connection = new SQLiteConnection("Data Source=backend.db;Enlist=False"))
+            {
+                connection.Open();
+                var command = new SQLiteCommand("INSERT INTO Coordinates (Latitude, Longitude, Time, ElementId) VALUES (@lat, @lon, @time, @element)", connection);
+                command.Parameters.AddWithValue("@lat", latitude);
+                command.Parameters.AddWithValue("@lon", longitude);
+                command.Parameters.Add(new SQLiteParameter("@time", System.Data.DbType.DateTime) { Value = time });
+                command.Parameters.AddWithValue("@element", elementId);
+                command.ExecuteNonQuery();
+            }
+        }
+
+        [Fact]
+        public void ProgramPrintsItsServicesServesAndStopsOnEnterKeepingItsData()
+        {
+            Hosts.Folder();
+            Hosts.Output.Clear();
+            var backEnd = Hosts.StartBackEndProcess();
+            Assert.Equal(new[] { "Starting services...", "Simple service started...", "Duplex service started...", "All services running..." },
+                Hosts.Output.Where(l => l.EndsWith("...")));
+            Assert.True(SimpleClient().InsertMapObject(Element(0, "ALPHA;145.500;3")));
+            Assert.True(Hosts.StopBackEndProcess(backEnd));
+            Assert.ThrowsAny<Exception>(() => SimpleClient().GetMapObject(1));
+
+            backEnd = Hosts.StartBackEndProcess();
+            Assert.Equal("ALPHA;145.500;3", SimpleClient().GetMapObject(1).Info);
+            Assert.True(Hosts.StopBackEndProcess(backEnd));
+        }
+
+        [Fact]
+        public void IpcServiceCallsAreAnsweredFromTheBackEndDatabase()
+        {
+            Hosts.Folder();
+            var backEnd = Hosts.StartBackEndProcess();
+            MainForm mainWindow;
+            CompositionContainer gui;
+            Hosts.StartGui(out mainWindow, out gui);
+            IIpcService ipc = gui.GetExportedValue<IIpcService>();
+            try
+            {
+                ipc.InsertMapObject(Element(0, "ALPHA;145.500;3"));
+                ipc.InsertMapObject(Element(0, "BRAVO;146.250;5"));
+                MapElement alpha = ipc.GetMapObject(1);
+                alpha.Info = "ALPHA;145.750;4";
+                ipc.UpdateMapObject(alpha);
+                Assert.Equal(new[] { "ALPHA;145.750;4", "BRAVO;146.250;5" }, ipc.GetMapObjects(new[] { 1, 2 }).Select(e => e.Info));
+
+                Assert.True(Hosts.StopBackEndProcess(backEnd));
+                DateTime start = new DateTime(2026, 1, 1, 12, 0, 0);
+                insertCoordinates(50.01f, 14.01f, start.AddMinutes(1), 1);
+                insertCoordinates(50.03f, 14.03f, start.AddMinutes(3), 1);
+                insertCoordinates(50.02f, 14.02f, start.AddMinutes(2), 1);
+                insertCoordinates(51.00f, 15.00f, start.AddMinutes(4), 2);
+                backEnd = Hosts.StartBackEndProcess();
+
+                Assert.Equal(new[] { 50.03f, 50.02f }, ipc.GetLastCoordinates(1, 2).Select(c => c.Latitude));
+                Coordinates last = ipc.GetLastCoordinates(1);
+                Assert.Equal(14.03f, last.Longitude);
+                Assert.Equal("ALPHA;145.750;4", last.Element.Info);
+                Assert.Null(ipc.GetLastCoordinates(99));
+                Assert.Equal(new[] { 51.00f, 50.03f, 50.02f }, ipc.GetCoordinates(start.AddMinutes(2)).Select(c => c.Latitude));
+            }
+            finally
+            {
+                Hosts.ExitGui(mainWindow);
+                Assert.True(Hosts.StopBackEndProcess(backEnd));
+            }
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using System.ComponentModel.Composition.Hosting;
+using System.IO;
+using System.ServiceModel;
+using Calsarix.Contracts;
+using Calsarix.Contracts.Communication;
+using Calsarix.Library.Navigation;
+using Calsarix.Project;
+using Calsarix.WinForm;
+using Xunit;
+
+namespace Calsarix.Tests
+{
+    public class ProjectTests
+    {
+        [CallbackBehavior(UseSynchronizationContext = false)]
+        private class NoUpdates : IUpdateCallback
+        {
+            public void ReceiveMessages(Coordinates[] messages)
+            {
+            }
+        }
+
+        private static void send(int elementId, float latitude, float longitude)
+        {
+            var factory = new DuplexChannelFactory<IUpdateEventService>(new InstanceContext(new NoUpdates()), new NetTcpBinding(), "net.tcp://localhost:8001/CalsarixTcpDuplex");
+            factory.CreateChannel().SendMessages(new[] { new Coordinates { Latitude = latitude, Longitude = longitude, Time = DateTime.Now, Element = BackEndTests.Element(elementId, string.Empty) } });
+            System.Threading.Thread.Sleep(300);
+            factory.Abort();
+        }
+
+        [Fact]
+        public void ProjectDrawsItsObjectsWhereTheBackEndPutsThemUntilItIsClosed()
+        {
+            string map = ConverterTests.Convert(ConverterTests.DataFile("small.osm"));
+            Hosts.Folder();
+            var backEnd = Hosts.StartBackEndProcess();
+            BackEndTests.SimpleClient().InsertMapObject(BackEndTests.Element(0, "ALPHA;145.500;3"));
+            BackEndTests.SimpleClient().InsertMapObject(BackEndTests.Element(0, "BRAVO;146.250;5"));
+            string project = Path.GetFullPath("demo.lpr");
+            File.WriteAllText(project, "<project><mapFile>" + map + "</mapFile><styleFile>touristStyle.xml</styleFile><registredItems>1,2</registredItems></project>");
+            MainForm mainWindow;
+            CompositionContainer gui;
+            Hosts.StartGui(out mainWindow, out gui);
+            try
+            {
+                IFileService fileService = gui.GetExportedValue<IFileService>();
+                IMapControl mapControl = gui.GetExportedValue<IMapControl>("MainMapControl");
+                fileService.OpenFile(project, "Calsarix Project");
+                Assert.True(Hosts.WaitFor(() => mapControl.ZoomLevel == 12));
+
+                var items = Hosts.Field<System.Collections.Generic.Dictionary<int, IDynamicMapObject>>(
+                    Hosts.Field<object>(gui.GetExportedValue<IRenderService>(), "dynamicRenderer"), "<Items>k__BackingField");
+                send(1, 50.085f, 14.43f);
+                Assert.True(Hosts.WaitFor(() => items.ContainsKey(1), 5));
+                var alpha = (DynamicMapObject)items[1];
+                Assert.Equal("ALPHA", alpha.Callsign);
+                Assert.Equal("145.500", alpha.Frequency);
+                Assert.Equal(new Wgs84(14.43f, 50.085f), alpha.Position);
+                send(1, 50.086f, 14.44f);
+                Assert.True(Hosts.WaitFor(() => alpha.Position == new Wgs84(14.44f, 50.086f), 5));
+
+                fileService.CloseAll();
+                send(1, 50.09f, 14.45f);
+                Hosts.WaitFor(() => false, 1);
+                Assert.Equal(new Wgs84(14.44f, 50.086f), alpha.Position);
+                Assert.False(items.ContainsKey(2));
+            }
+            finally
+            {
+                Hosts.ExitGui(mainWindow);
+                Assert.True(Hosts.StopBackEndProcess(backEnd));
+            }
+        }
+    }
+}
