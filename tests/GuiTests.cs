@@ -47,7 +47,7 @@ namespace Calsarix.Tests
             MapControl map = controls<MapControl>(mainWindow).Single();
             StatusBarControl statusBar = controls<StatusBarControl>(mainWindow).Single();
             Assert.Contains("Cannot connect to the back end.", statusBar.Controls.Cast<Control>().Select(c => c.Text));
-            LogManagerShutdown();
+            log4net.LogManager.Flush(1000);
             Assert.Contains("ERROR Calsarix.Core.Services.LoggingService", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calsarix.log")));
 
             Button plus = controls<Button>(mainWindow).Single(b => b.Text == "+");
@@ -96,11 +96,6 @@ namespace Calsarix.Tests
             Assert.Contains(side, controls<SideMenuItem>(mainWindow));
             Assert.Equal("Sub", side[0].Command.Header);
             Hosts.ExitGui(mainWindow);
-        }
-
-        private static void LogManagerShutdown()
-        {
-            log4net.LogManager.Flush(1000);
         }
     }
 }
