@@ -94,5 +94,48 @@ namespace Calsarix.Tests
                 Assert.True(Hosts.StopBackEndProcess(backEnd));
             }
         }
+
+        [CallbackBehavior(UseSynchronizationContext = false)]
+        private class UpdateSink : IUpdateCallback
+        {
+            public readonly System.Collections.Concurrent.ConcurrentQueue<Coordinates> Received = new System.Collections.Concurrent.ConcurrentQueue<Coordinates>();
+
+            public void ReceiveMessages(Coordinates[] messages)
+            {
+                foreach (var message in messages)
+                    Received.Enqueue(message);
+            }
+        }
+
+        [Fact]
+        public void InsertedCoordinatesReachSubscribedClientsWithinFiveSeconds()
+        {
+            Hosts.Folder();
+            CompositionContainer container = null;
+            object program = null;
+            Hosts.OnNewThread(() => program = Hosts.StartBackEnd(out container));
+            var database = container.GetExportedValue<Calsarix.BackEnd.Services.IBackEndDatabaseService>();
+            var sink = new UpdateSink();
+            var factory = new DuplexChannelFactory<IUpdateEventService>(new InstanceContext(sink), new NetTcpBinding(), "net.tcp://localhost:8001/CalsarixTcpDuplex");
+            try
+            {
+                Hosts.OnNewThread(() => database.InsertElement(Element(0, "ALPHA;145.500;3")));
+                Hosts.OnNewThread(() => factory.CreateChannel().Subscribe("test"));
+                Hosts.OnNewThread(() =>
+                {
+                    database.InsertCoordinates(50.2f, 14.2f, DateTime.Now, 1);
+                    database.InsertCoordinates(50.3f, 14.3f, DateTime.Now, 1);
+                });
+                Assert.True(Hosts.WaitFor(() => sink.Received.Count > 0, 8));
+                Coordinates pushed = sink.Received.Single();
+                Assert.Equal(50.3f, pushed.Latitude);
+                Assert.Equal("ALPHA;145.500;3", pushed.Element.Info);
+            }
+            finally
+            {
+                factory.Abort();
+                Hosts.OnNewThread(() => program.GetType().GetMethod("Close").Invoke(program, null));
+            }
+        }
     }
 }

@@ -99,6 +99,35 @@ namespace Calsarix.Tests
             return false;
         }
 
+        /// <summary>
+        /// The back end composed in this process from BackEnd.exe and Extensions/IpcAddin.dll, as its Program does.
+        /// </summary>
+        public static object StartBackEnd(out CompositionContainer container)
+        {
+            extensions("IpcAddin");
+            Type programType = typeof(BackEnd.Database.NHibernateHelper).Assembly.GetType("Calsarix.BackEnd.Program");
+            object program = Activator.CreateInstance(programType, true);
+            if (!(bool)programType.GetMethod("compose", Private).Invoke(program, null))
+                throw new InvalidOperationException("composition failed");
+            container = (CompositionContainer)programType.GetField("compositionContainer", Private).GetValue(program);
+            ((Contracts.IExtensionManager)programType.GetProperty("ExtensionManager").GetValue(program)).InitializeExtensions();
+            return program;
+        }
+
+        /// <summary>
+        /// Runs on a new thread: under Mono, opening a ServiceHost or calling a WCF client leaves an ambient transaction on
+        /// its thread, which every SQLite connection opened there then joins and never commits.
+        /// </summary>
+        public static void OnNewThread(Action action)
+        {
+            Exception error = null;
+            var thread = new System.Threading.Thread(() => { try { action(); } catch (Exception e) { error = e; } });
+            thread.Start();
+            thread.Join();
+            if (error != null)
+                throw new InvalidOperationException(error.Message, error);
+        }
+
         public static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, Private).GetValue(owner);
