@@ -16,11 +16,6 @@ namespace Calsarix.Tests
 {
     public class GuiTests
     {
-        private static T[] controls<T>(Control parent)
-        {
-            return parent.Controls.Cast<Control>().SelectMany(c => controls<T>(c).Concat(c is T ? new[] { (T)(object)c } : new T[0])).ToArray();
-        }
-
         private static string[] headers(IMenu menu)
         {
             return Enumerable.Range(0, menu.Count).Select(i => menu[i].Command.Header).ToArray();
@@ -41,18 +36,18 @@ namespace Calsarix.Tests
             CompositionContainer container;
             Hosts.StartGui(out mainWindow, out container);
 
-            SideMenuItem[] sideMenu = controls<SideMenuItem>(mainWindow);
+            SideMenuItem[] sideMenu = Hosts.Controls<SideMenuItem>(mainWindow);
             Assert.Equal(new[] { "Li", "FS" }, sideMenu.Select(i => i.Text));
             Assert.Equal(new[] { "Open", "Recent Files", "OSM Binary Converter", "Exit" }, headers((ApplicationMenuControl)sideMenu[0]));
-            MapControl map = controls<MapControl>(mainWindow).Single();
-            StatusBarControl statusBar = controls<StatusBarControl>(mainWindow).Single();
+            MapControl map = Hosts.Controls<MapControl>(mainWindow).Single();
+            StatusBarControl statusBar = Hosts.Controls<StatusBarControl>(mainWindow).Single();
             Assert.Contains("Cannot connect to the back end.", statusBar.Controls.Cast<Control>().Select(c => c.Text));
             log4net.LogManager.Flush(1000);
             Assert.Contains("ERROR Calsarix.Core.Services.LoggingService", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Calsarix.log")));
 
-            Button plus = controls<Button>(mainWindow).Single(b => b.Text == "+");
-            Button minus = controls<Button>(mainWindow).Single(b => b.Text == "-");
-            Label zoomLabel = controls<Label>(mainWindow).Single(l => l.Name == "label1");
+            Button plus = Hosts.Controls<Button>(mainWindow).Single(b => b.Text == "+");
+            Button minus = Hosts.Controls<Button>(mainWindow).Single(b => b.Text == "-");
+            Label zoomLabel = Hosts.Controls<Label>(mainWindow).Single(l => l.Name == "label1");
             plus.PerformClick();
             plus.PerformClick();
             minus.PerformClick();
@@ -92,8 +87,8 @@ namespace Calsarix.Tests
             menuService.RegisterSubMenuItem(side, new MenuCommand { Header = "Sub" });
 
             Assert.Equal(new[] { "First", "Open", "Recent Files", "OSM Binary Converter", "Save", "Exit", "Last" },
-                headers(MapTests.FindMenu(mainWindow)));
-            Assert.Contains(side, controls<SideMenuItem>(mainWindow));
+                headers(Hosts.Controls<ApplicationMenuControl>(mainWindow).Single()));
+            Assert.Contains(side, Hosts.Controls<SideMenuItem>(mainWindow));
             Assert.Equal("Sub", side[0].Command.Header);
             Hosts.ExitGui(mainWindow);
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -126,6 +127,11 @@ namespace Calsarix.Tests
             thread.Join();
             if (error != null)
                 throw new InvalidOperationException(error.Message, error);
+        }
+
+        public static T[] Controls<T>(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => Controls<T>(c).Concat(c is T ? new[] { (T)(object)c } : new T[0])).ToArray();
         }
 
         public static T Field<T>(object owner, string name)

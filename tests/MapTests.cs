@@ -33,17 +33,6 @@ namespace Calsarix.Tests
             return count;
         }
 
-        internal static ApplicationMenuControl FindMenu(Control parent)
-        {
-            foreach (Control control in parent.Controls)
-            {
-                var menu = control as ApplicationMenuControl ?? FindMenu(control);
-                if (menu != null)
-                    return menu;
-            }
-            return null;
-        }
-
         [Fact]
         public void OpenedMapIsDrawnRedrawnOnZoomAndReopenedAtItsLastZoomAndCentre()
         {
@@ -83,7 +72,7 @@ namespace Calsarix.Tests
 
         internal static IMenuItem Item(MainForm mainWindow, string header)
         {
-            ApplicationMenuControl menu = FindMenu(mainWindow);
+            ApplicationMenuControl menu = Hosts.Controls<ApplicationMenuControl>(mainWindow).Single();
             return Enumerable.Range(0, menu.Count).Select(i => menu[i]).Single(i => i.Command.Header == header);
         }
 
