@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Threading;
 using Calsarix.Library.Navigation;
 using Calsarix.Osm;
@@ -70,6 +72,14 @@ namespace Calsarix.Tests
         public void MissingSourceIsRefused()
         {
             Assert.Throws<FileNotFoundException>(() => new Converter().Initialize("missing.osm", "missing.osmb"));
+
+            // a BinaryFile whose file could not be opened is finalized without an exception, which would end
+            // a program; the test host ignores finalizer exceptions, so the finalizer is also called here
+            Assert.Throws<FileNotFoundException>(() => new BinaryFile("missing.osmb"));
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            object halfMade = FormatterServices.GetUninitializedObject(typeof(BinaryFile));
+            typeof(BinaryFile).GetMethod("Finalize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(halfMade, null);
         }
     }
 }

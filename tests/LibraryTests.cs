@@ -24,6 +24,11 @@ namespace Calsarix.Tests
             Assert.Equal(11 + 31.0 / 60, received.Longitude, 4);
             Assert.Equal(new TimeSpan(12, 35, 19), received.Time.ToUniversalTime().TimeOfDay);
 
+            const string southWest = "$GPRMC,225446,A,3351.234,S,07012.567,W,000.5,054.7,101226,020.3,E";
+            Assert.True(interpreter.Parse(southWest + "*" + interpreter.GetChecksum(southWest)));
+            Assert.Equal(-(33 + 51.234 / 60), received.Latitude, 4);
+            Assert.Equal(-(70 + 12.567 / 60), received.Longitude, 4);
+
             received = null;
             Assert.False(interpreter.Parse(body + "*00"));
             Assert.Null(received);

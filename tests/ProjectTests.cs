@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
+using System.Linq;
 using System.ServiceModel;
 using Calsarix.Contracts;
 using Calsarix.Contracts.Communication;
@@ -21,10 +22,10 @@ namespace Calsarix.Tests
             }
         }
 
-        private static void send(int elementId, float latitude, float longitude)
+        private static void send(float latitude, float longitude, params int[] elementIds)
         {
             var factory = new DuplexChannelFactory<IUpdateEventService>(new InstanceContext(new NoUpdates()), new NetTcpBinding(), "net.tcp://localhost:8001/CalsarixTcpDuplex");
-            factory.CreateChannel().SendMessages(new[] { new Coordinates { Latitude = latitude, Longitude = longitude, Time = DateTime.Now, Element = BackEndTests.Element(elementId, string.Empty) } });
+            factory.CreateChannel().SendMessages(elementIds.Select(elementId => new Coordinates { Latitude = latitude, Longitude = longitude, Time = DateTime.Now, Element = BackEndTests.Element(elementId, string.Empty) }).ToArray());
             System.Threading.Thread.Sleep(300);
             factory.Abort();
         }
@@ -51,17 +52,18 @@ namespace Calsarix.Tests
 
                 var items = Hosts.Field<System.Collections.Generic.Dictionary<int, IDynamicMapObject>>(
                     Hosts.Field<object>(gui.GetExportedValue<IRenderService>(), "dynamicRenderer"), "<Items>k__BackingField");
-                send(1, 50.085f, 14.43f);
+                send(50.085f, 14.43f, 1);
                 Assert.True(Hosts.WaitFor(() => items.ContainsKey(1), 5));
                 var alpha = (DynamicMapObject)items[1];
                 Assert.Equal("ALPHA", alpha.Callsign);
                 Assert.Equal("145.500", alpha.Frequency);
                 Assert.Equal(new Wgs84(14.43f, 50.085f), alpha.Position);
-                send(1, 50.086f, 14.44f);
+                // element 3 is not in the project: passed over, element 1 still moves
+                send(50.086f, 14.44f, 3, 1);
                 Assert.True(Hosts.WaitFor(() => alpha.Position == new Wgs84(14.44f, 50.086f), 5));
 
                 fileService.CloseAll();
-                send(1, 50.09f, 14.45f);
+                send(50.09f, 14.45f, 1);
                 Hosts.WaitFor(() => false, 1);
                 Assert.Equal(new Wgs84(14.44f, 50.086f), alpha.Position);
                 Assert.False(items.ContainsKey(2));

@@ -639,7 +639,8 @@ public class BinaryFile : IDisposable
          if (disposing) {
          }
          // release unmanaged resources
-         fileStream.Close();
+         if (this.fileStream != null)
+            this.fileStream.Close();
 
          if (this.binaryReader != null)
             this.binaryReader.Close();

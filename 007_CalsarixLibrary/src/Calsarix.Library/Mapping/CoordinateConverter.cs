@@ -20,7 +20,7 @@ namespace Calsarix.Library.Navigation
             double second = (minute * 60) / 3600;
 
 
-            return (float)(degree + second);
+            return (float)((degree + second) * (DM.EndsWith("S") || DM.EndsWith("W") ? -1 : 1));
         }
     }
 }

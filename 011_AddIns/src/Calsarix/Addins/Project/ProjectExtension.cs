@@ -45,7 +45,9 @@ namespace Calsarix.Project
         {
             foreach (var location in e.Coordinates)
             {
-                DynamicMapObject mapObject = project.RegistredObjects[location.Element.Id];
+                DynamicMapObject mapObject;
+                if (!project.RegistredObjects.TryGetValue(location.Element.Id, out mapObject))
+                    continue;
                 mapObject.Position = location.Wgs84;
 
                 StyleSheet style = new StyleSheet()
