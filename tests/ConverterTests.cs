@@ -66,6 +66,21 @@ namespace Calsarix.Tests
                     blocks.SelectMany(b => b.Nodes).First(n => n.Id == 2).Attributes.Select(a => a.ToString()));
             }
             File.Delete(map);
+
+            // a roads extract: no node carries a tag, so no node is written before the ways
+            map = Convert(DataFile("roads.osm"));
+            using (var file = new BinaryFile(map))
+            {
+                Assert.Equal(0, file.Header.NodeCount);
+                var blocks = file.ReadIndex().Values.Select(offset => file.ReadTile(offset)).ToList();
+                Assert.Empty(blocks.SelectMany(b => b.Nodes));
+                var ways = blocks.SelectMany(b => b.Ways).Distinct().OrderBy(w => w.Id).ToList();
+                Assert.Equal(new uint[] { 100, 300 }, ways.Select(w => w.Id));
+                Assert.Equal(new[] { "highway=primary", "name=Main Road" }, ways[0].Attributes.Select(a => a.ToString()));
+                Assert.Equal(new[] { "highway=residential" }, ways[1].Attributes.Select(a => a.ToString()));
+                Assert.Equal(50.0900f, ways[1].Nodes[1].Latitude, 4);
+            }
+            File.Delete(map);
         }
 
         [Fact]

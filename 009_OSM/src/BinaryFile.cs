@@ -133,9 +133,12 @@ public class BinaryFile : IDisposable
          break;
 
       case FileBeginning.EndOfFile:
-      // the ways begin after the last node
-      case FileBeginning.NumberOfWays:
          this.fileStream.Seek(0, SeekOrigin.End);
+         break;
+
+      // the ways begin after the last node, and never over the offset of the first way
+      case FileBeginning.NumberOfWays:
+         this.fileStream.Seek(Math.Max(this.fileStream.Length, HeaderSize + this.indexSize + OffsetSize), SeekOrigin.Begin);
          break;
 
       // the nodes begin after the offset of the first way
