@@ -13,9 +13,18 @@ namespace Calsarix.Tests
 {
     public class BackEndTests
     {
-        internal static IBackEndService SimpleClient()
+        // one call over a channel of its own, closed when it returns
+        internal static T Simple<T>(Func<IBackEndService, T> call)
         {
-            return new ChannelFactory<IBackEndService>(new NetTcpBinding(), "net.tcp://localhost:8009/CalsarixTcpSimple").CreateChannel();
+            var factory = new ChannelFactory<IBackEndService>(new NetTcpBinding(), "net.tcp://localhost:8009/CalsarixTcpSimple");
+            try
+            {
+                return call(factory.CreateChannel());
+            }
+            finally
+            {
+                factory.Abort();
+            }
         }
 
         internal static MapElement Element(int id, string info)
@@ -46,12 +55,12 @@ namespace Calsarix.Tests
             var backEnd = Hosts.StartBackEndProcess();
             Assert.Equal(new[] { "Starting services...", "Simple service started...", "Duplex service started...", "All services running..." },
                 Hosts.Output.Where(l => l.EndsWith("...")));
-            Assert.True(SimpleClient().InsertMapObject(Element(0, "ALPHA;145.500;3")));
+            Assert.True(Simple(s => s.InsertMapObject(Element(0, "ALPHA;145.500;3"))));
             Assert.True(Hosts.StopBackEndProcess(backEnd));
-            Assert.ThrowsAny<Exception>(() => SimpleClient().GetMapObject(1));
+            Assert.ThrowsAny<Exception>(() => Simple(s => s.GetMapObject(1)));
 
             backEnd = Hosts.StartBackEndProcess();
-            Assert.Equal("ALPHA;145.500;3", SimpleClient().GetMapObject(1).Info);
+            Assert.Equal("ALPHA;145.500;3", Simple(s => s.GetMapObject(1)).Info);
             Assert.True(Hosts.StopBackEndProcess(backEnd));
         }
 
@@ -135,6 +144,10 @@ namespace Calsarix.Tests
             {
                 factory.Abort();
                 Hosts.OnNewThread(() => program.GetType().GetMethod("Close").Invoke(program, null));
+                // Mono's named-pipe listeners of the closed hosts still wait for a client: one connection each lets them return
+                foreach (string pipe in new[] { "CalsarixPipeSimple", "CalsarixPipeDuplex" })
+                    using (var client = new System.IO.Pipes.NamedPipeClientStream(".", pipe))
+                        client.Connect(1000);
             }
         }
     }

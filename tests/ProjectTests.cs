@@ -36,8 +36,8 @@ namespace Calsarix.Tests
             string map = ConverterTests.Convert(ConverterTests.DataFile("small.osm"));
             Hosts.Folder();
             var backEnd = Hosts.StartBackEndProcess();
-            BackEndTests.SimpleClient().InsertMapObject(BackEndTests.Element(0, "ALPHA;145.500;3"));
-            BackEndTests.SimpleClient().InsertMapObject(BackEndTests.Element(0, "BRAVO;146.250;5"));
+            BackEndTests.Simple(s => s.InsertMapObject(BackEndTests.Element(0, "ALPHA;145.500;3")));
+            BackEndTests.Simple(s => s.InsertMapObject(BackEndTests.Element(0, "BRAVO;146.250;5")));
             string project = Path.GetFullPath("demo.lpr");
             File.WriteAllText(project, "<project><mapFile>" + map + "</mapFile><styleFile>touristStyle.xml</styleFile><registredItems>1,2</registredItems></project>");
             MainForm mainWindow;

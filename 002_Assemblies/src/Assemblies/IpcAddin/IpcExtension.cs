@@ -56,6 +56,8 @@ namespace Calsarix.Communication
                 simpleHost.Close();
             if (duplexHost != null)
                 duplexHost.Close();
+            if (messageBox != null)
+                messageBox.Stop();
         }
 
         #endregion

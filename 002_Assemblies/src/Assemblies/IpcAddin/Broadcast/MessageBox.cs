@@ -47,6 +47,11 @@ namespace Calsarix.Communication
             Messages.Add(message.Element.Id, message);
         }
 
+        public void Stop()
+        {
+            sendingTimer.Stop();
+        }
+
         void sendingTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             if (Messages.Count == 0) return;
