@@ -126,23 +126,29 @@ namespace Calsarix.Tests
             var database = container.GetExportedValue<Calsarix.BackEnd.Services.IBackEndDatabaseService>();
             var sink = new UpdateSink();
             var factory = new DuplexChannelFactory<IUpdateEventService>(new InstanceContext(sink), new NetTcpBinding(), "net.tcp://localhost:8001/CalsarixTcpDuplex");
+            var secondSink = new UpdateSink();
+            var secondFactory = new DuplexChannelFactory<IUpdateEventService>(new InstanceContext(secondSink), new NetTcpBinding(), "net.tcp://localhost:8001/CalsarixTcpDuplex");
             try
             {
                 Hosts.OnNewThread(() => database.InsertElement(Element(0, "ALPHA;145.500;3")));
                 Hosts.OnNewThread(() => factory.CreateChannel().Subscribe("test"));
+                Hosts.OnNewThread(() => secondFactory.CreateChannel().Subscribe("second"));
                 Hosts.OnNewThread(() =>
                 {
                     database.InsertCoordinates(50.2f, 14.2f, DateTime.Now, 1);
                     database.InsertCoordinates(50.3f, 14.3f, DateTime.Now, 1);
                 });
-                Assert.True(Hosts.WaitFor(() => sink.Received.Count > 0, 8));
+                Assert.True(Hosts.WaitFor(() => sink.Received.Count > 0 && secondSink.Received.Count > 0, 8));
+                Hosts.WaitFor(() => false, 1);
                 Coordinates pushed = sink.Received.Single();
                 Assert.Equal(50.3f, pushed.Latitude);
                 Assert.Equal("ALPHA;145.500;3", pushed.Element.Info);
+                Assert.Equal(50.3f, secondSink.Received.Single().Latitude);
             }
             finally
             {
                 factory.Abort();
+                secondFactory.Abort();
                 Hosts.OnNewThread(() => program.GetType().GetMethod("Close").Invoke(program, null));
                 // Mono's named-pipe listeners of the closed hosts still wait for a client: one connection each lets them return
                 foreach (string pipe in new[] { "CalsarixPipeSimple", "CalsarixPipeDuplex" })

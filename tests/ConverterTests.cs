@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Calsarix.Library.Navigation;
 using Calsarix.Osm;
@@ -14,7 +15,7 @@ namespace Calsarix.Tests
 {
     public class ConverterTests
     {
-        internal static string Convert(string source)
+        internal static string Convert(string source, bool completes = true)
         {
             string destination = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".osmb");
             var converter = new Converter();
@@ -23,7 +24,7 @@ namespace Calsarix.Tests
             var done = new ManualResetEvent(false);
             converter.ConvertToBinary(percent => { }, c => { cancelled = c; done.Set(); });
             Assert.True(done.WaitOne(TimeSpan.FromSeconds(60)));
-            Assert.False(cancelled);
+            Assert.Equal(!completes, cancelled);
             return destination;
         }
 
@@ -81,12 +82,54 @@ namespace Calsarix.Tests
                 Assert.Equal(50.0900f, ways[1].Nodes[1].Latitude, 4);
             }
             File.Delete(map);
+
+            // small.osm without whitespace between elements, a town name of 179 UTF-8 bytes, a road node missing from
+            // the extract, and after a small closed way an open way around a square, which is no area to fill
+            string longName = string.Concat(Enumerable.Repeat("Čáslav ", 20)).Trim();
+            string compact = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".osm");
+            File.WriteAllText(compact, Regex.Replace(File.ReadAllText(DataFile("small.osm")), ">\\s+<", "><")
+                .Replace("Calsaring", longName).Replace("<nd ref=\"12\"/>", "<nd ref=\"12\"/><nd ref=\"99\"/>")
+                .Replace("</osm>", "<node id=\"30\" lat=\"50.0760\" lon=\"14.4100\"/><node id=\"31\" lat=\"50.0760\" lon=\"14.4101\"/>"
+                    + "<node id=\"32\" lat=\"50.0761\" lon=\"14.4101\"/><node id=\"40\" lat=\"50.0890\" lon=\"14.4310\"/>"
+                    + "<node id=\"41\" lat=\"50.0890\" lon=\"14.4410\"/><node id=\"42\" lat=\"50.0810\" lon=\"14.4410\"/>"
+                    + "<node id=\"43\" lat=\"50.0810\" lon=\"14.4310\"/><node id=\"44\" lat=\"50.0889\" lon=\"14.4311\"/>"
+                    + "<way id=\"250\"><nd ref=\"30\"/><nd ref=\"31\"/><nd ref=\"32\"/><nd ref=\"30\"/><tag k=\"landuse\" v=\"grass\"/></way>"
+                    + "<way id=\"260\"><nd ref=\"40\"/><nd ref=\"41\"/><nd ref=\"42\"/><nd ref=\"43\"/><nd ref=\"44\"/>"
+                    + "<tag k=\"highway\" v=\"residential\"/></way></osm>"), System.Text.Encoding.UTF8);
+            map = Convert(compact);
+            using (var file = new BinaryFile(map))
+            {
+                Assert.Equal(3, file.Header.NodeCount);
+                Assert.Equal(4, file.Header.WayCount);
+                Dictionary<long, uint> index = file.ReadIndex();
+                var blocks = index.Values.Select(offset => file.ReadTile(offset)).ToList();
+                Assert.Equal(new[] { "place=town", "name=" + longName }, blocks.SelectMany(b => b.Nodes).First(n => n.Id == 1).Attributes.Select(a => a.ToString()));
+                Assert.Equal(3, blocks.SelectMany(b => b.Ways).First(w => w.Id == 100).Nodes.Count);
+                foreach (byte zoomLevel in new byte[] { 17, 18 })
+                {
+                    long centre = TileSystem.ConvertToQuadKey(new Wgs84(14.436f, 50.085f), zoomLevel);
+                    Assert.False(index.ContainsKey(centre) && file.ReadTile(index[centre]).Ways.Any(w => w.Id == 260));
+                }
+            }
+            File.Delete(map);
+            File.Delete(compact);
         }
 
         [Fact]
         public void MissingSourceIsRefused()
         {
             Assert.Throws<FileNotFoundException>(() => new Converter().Initialize("missing.osm", "missing.osmb"));
+            // a source that is no map: the conversion reports that it did not complete
+            string broken = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".osm");
+            File.WriteAllText(broken, "<osm><node id=\"1\" lat=\"north\" lon=\"14.4\"/></osm>");
+            Convert(broken, false);
+            File.Delete(broken);
+            // a map file opened for reading and writing before it exists starts empty
+            string fresh = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".osmb");
+            using (new BinaryFile(fresh, FileAccess.ReadWrite))
+            {
+            }
+            File.Delete(fresh);
 
             // a BinaryFile whose file could not be opened is finalized without an exception, which would end
             // a program; the test host ignores finalizer exceptions, so the finalizer is also called here

@@ -53,6 +53,9 @@ namespace Calsarix.Tests
             minus.PerformClick();
             Assert.Equal(1, map.ZoomLevel);
             Assert.StartsWith("1:", zoomLabel.Text);
+            // the wheel goes no further out than zoom 1
+            map.ScaleByWheel(100, 100, -120);
+            Assert.Equal(1f, map.ScaleFactor);
 
             mouse(map, "OnMouseMove", MouseButtons.None, 100, 100);
             Assert.Contains(statusBar.Controls.Cast<Control>(), c => c.Text.StartsWith("Lon: "));
@@ -67,6 +70,8 @@ namespace Calsarix.Tests
             Assert.Equal(FormBorderStyle.None, mainWindow.FormBorderStyle);
             sideMenu[1].PerformClick();
             Assert.False(mainWindow.IsFullScreen);
+            Assert.Equal(FormWindowState.Normal, mainWindow.WindowState);
+            Assert.False(mainWindow.TopMost);
 
             Hosts.ExitGui(mainWindow);
         }
@@ -85,11 +90,13 @@ namespace Calsarix.Tests
             menuService.RegisterMenuItem(MenuType.ApplicationMenu, new MenuCommand { Header = "Last", RegistreAfter = "Exit" });
             IMenuItem side = menuService.RegisterMenuItem(MenuType.SideMenu, new MenuCommand { Header = "Sd" });
             menuService.RegisterSubMenuItem(side, new MenuCommand { Header = "Sub" });
+            menuService.RegisterSubMenuItem("Sd", new MenuCommand { Header = "Named" });
 
             Assert.Equal(new[] { "First", "Open", "Recent Files", "OSM Binary Converter", "Save", "Exit", "Last" },
                 headers(Hosts.Controls<ApplicationMenuControl>(mainWindow).Single()));
             Assert.Contains(side, Hosts.Controls<SideMenuItem>(mainWindow));
-            Assert.Equal("Sub", side[0].Command.Header);
+            Assert.DoesNotContain(Hosts.Controls<SideMenuItem>(mainWindow), i => i.Text == "Named");
+            Assert.Equal(new[] { "Named", "Sub" }, new[] { side[0].Command.Header, side[1].Command.Header });
             Hosts.ExitGui(mainWindow);
         }
     }

@@ -28,6 +28,7 @@ namespace Calsarix.Tests
             Assert.True(interpreter.Parse(southWest + "*" + interpreter.GetChecksum(southWest)));
             Assert.Equal(-(33 + 51.234 / 60), received.Latitude, 4);
             Assert.Equal(-(70 + 12.567 / 60), received.Longitude, 4);
+            Assert.Equal(49 + 43 / 60.0 + 33 / 3600.0, CoordinateConverter.ToDecimalDegrees("49°43'33\"N"), 4);
 
             received = null;
             Assert.False(interpreter.Parse(body + "*00"));
@@ -45,14 +46,19 @@ namespace Calsarix.Tests
 
             var tile = new MapTile(3, 5, 3);
             long quadKey = TileSystem.ConvertToQuadKey(tile);
-            Assert.Equal(213, quadKey);
+            Assert.Equal(103, quadKey);
             MapTile decoded = TileSystem.QuadKeyToTile(quadKey);
             Assert.Equal(0, tile.CompareTo(decoded));
             Assert.Equal(3, decoded.LevelOfDetail);
             MapTile pragueTile = TileSystem.ScreenPointToTile(point);
             pragueTile.LevelOfDetail = 12;
             Assert.Equal(TileSystem.ConvertToQuadKey(pragueTile), TileSystem.ConvertToQuadKey(prague, 12));
-            Assert.Throws<ArgumentException>(() => TileSystem.QuadKeyToTile(1245));
+            // a key whose first digits are zeros (the top-left quadrant), and one of the deepest level
+            foreach (var deep in new[] { new MapTile(1, 0, 3), new MapTile(8388607, 8388607, 23) })
+            {
+                MapTile deepBack = TileSystem.QuadKeyToTile(TileSystem.ConvertToQuadKey(deep));
+                Assert.Equal(new[] { deep.X, deep.Y, deep.LevelOfDetail }, new[] { deepBack.X, deepBack.Y, deepBack.LevelOfDetail });
+            }
             Assert.Throws<ArgumentOutOfRangeException>(() => TileSystem.ConvertToQuadKey(new MapTile(9, 0, 2)));
         }
 

@@ -63,11 +63,32 @@ namespace Calsarix.Tests
             Assert.Equal(13, mapControl.ZoomLevel);
             Assert.Equal(centre, mapControl.MapCenter);
 
-            mapControl.MapCenter = new Calsarix.Library.Navigation.Wgs84(14.43f, 50.09f);
+            mapControl.MapCenter = new Calsarix.Library.Navigation.Wgs84(14.43f, -33.9f);
             Hosts.ExitGui(mainWindow);
             Assert.True(mainWindow.IsDisposed);
-            Assert.Equal(50.09f, databaseService.GetRecentFile(map).LastCoordinates.Latitude, 4);
+            Assert.Equal(-33.9f, databaseService.GetRecentFile(map).LastCoordinates.Latitude, 4);
             Assert.Equal(map, databaseService.GetRecentFiles().First().FileName);
+
+            // a start with the map in settings.db lists it under Recent Files; picking it closes the open map first, saving its zoom
+            Hosts.Folder();
+            using (var connection = new System.Data.SQLite.SQLiteConnection("Data Source=settings.db;Enlist=False"))
+            {
+                connection.Open();
+                var command = new System.Data.SQLite.SQLiteCommand("INSERT INTO RecentFiles (LastOpen, FileName, Format, LastLatitude, LastLongtitude, LastZoomLevel) "
+                    + "VALUES (DATETIME('NOW'), @fileName, 'OSM binary format', 50.085, 14.425, 13)", connection);
+                command.Parameters.AddWithValue("@fileName", map);
+                command.ExecuteNonQuery();
+            }
+            Hosts.StartGui(out mainWindow, out container);
+            mapControl = container.GetExportedValue<IMapControl>("MainMapControl");
+            container.GetExportedValue<IFileService>().OpenFile(map, "OSM binary format");
+            Assert.True(Hosts.WaitFor(() => buffer(container) != null));
+            mapControl.ZoomLevel = 14;
+            Bitmap drawn = buffer(container);
+            Item(mainWindow, "Recent Files")[0].Command.Execute();
+            Assert.True(Hosts.WaitFor(() => buffer(container) != drawn));
+            Assert.Equal(14, container.GetExportedValue<IDatabaseService>().GetRecentFile(map).LastZoomLevel);
+            Hosts.ExitGui(mainWindow);
         }
 
         internal static IMenuItem Item(MainForm mainWindow, string header)
@@ -95,6 +116,16 @@ namespace Calsarix.Tests
             StyleSheet fallback = styles.GetStyle(new Osm.Attribute(43, (byte)12));
             Assert.Equal(MapElement.Node, fallback.Target);
             Assert.Equal("name", fallback.TextTemplate.TagToUse);
+
+            // a child's own child is found from the parent's selector on, and only under that child
+            string nested = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            File.WriteAllText(nested, "<styleDefinitions><style target=\"way\" selector=\"highway=primary\"><children>"
+                + "<style target=\"way\" selector=\"tunnel=yes\"/><style target=\"way\" selector=\"bridge=yes\"><children>"
+                + "<style target=\"way\" selector=\"oneway=yes\"/></children></style></children></style></styleDefinitions>");
+            var nestedStyles = new StyleDocument<string>(nested);
+            Assert.Equal(2, nestedStyles.GetStyle("highway=primary").Children.Count);
+            Assert.Equal("oneway=yes", nestedStyles.GetStyle(new[] { "highway=primary", "bridge=yes", "oneway=yes" }).Selector);
+            File.Delete(nested);
         }
     }
 }

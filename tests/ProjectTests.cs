@@ -62,6 +62,20 @@ namespace Calsarix.Tests
                 send(50.086f, 14.44f, 3, 1);
                 Assert.True(Hosts.WaitFor(() => alpha.Position == new Wgs84(14.44f, 50.086f), 5));
 
+                // the project's signal check marks an object that has not reported for three minutes offline
+                object opened = Hosts.Field<object>(gui.GetExportedValues<IExtension>().OfType<ProjectExtension>().Single(), "project");
+                Assert.Equal(MapObjectStatus.Online, alpha.Status);
+                alpha.LastUpdate = DateTime.Now.AddMinutes(-4);
+                Hosts.Field<System.Timers.Timer>(opened, "checkSignalTimer").Interval = 50;
+                Assert.True(Hosts.WaitFor(() => alpha.Status == MapObjectStatus.Offline, 5));
+
+                // an object not yet placed is not drawn; a dynamic object rendered with a text shows it
+                using (var bitmap = new System.Drawing.Bitmap(10, 10))
+                using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                    new DynamicMapObject(BackEndTests.Element(5, "CHARLIE;147.000;2")).Draw(graphics, position => System.Drawing.PointF.Empty);
+                gui.GetExportedValue<IRenderService>().RenderDynamicObject(7, alpha.Position, alpha.Style, "CHARLIE");
+                Assert.Equal("CHARLIE", items[7].Comment);
+
                 fileService.CloseAll();
                 send(50.09f, 14.45f, 1);
                 Hosts.WaitFor(() => false, 1);

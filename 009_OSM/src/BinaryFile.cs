@@ -108,7 +108,9 @@ public class BinaryFile : IDisposable
             throw new FileLoadException("File is too large for reading");
          this.binaryReader = new BinaryReader(this.fileStream);
          this.binaryWriter = new BinaryWriter(this.fileStream);
-         this.readHeader();
+         // a file that was just created has no header yet
+         if (this.fileStream.Length > 0)
+            this.readHeader();
          break;
       }
    }
@@ -234,12 +236,16 @@ public class BinaryFile : IDisposable
          // map has different attribute types
          if (attributeValue.Key >= 0xC0)
          {
-            byte stringSize = (byte)((string)attributeValue.Value).Length;
+            byte[] stringBytes = Encoding.UTF8.GetBytes((string)attributeValue.Value);
+            int stringSize = stringBytes.Length;
             if (stringSize > 255) {
-               string temp = ((string)attributeValue.Value).Substring(0, 255);
-               binaryWriter.Write(temp);
-            } else
-               binaryWriter.Write((string)attributeValue.Value);
+               // cut before the character that does not fit whole
+               stringSize = 255;
+               while ((stringBytes[stringSize] & 0xC0) == 0x80)
+                  stringSize--;
+            }
+            binaryWriter.Write((byte)stringSize);
+            binaryWriter.Write(stringBytes, 0, stringSize);
          } else
             binaryWriter.Write((byte)attributeValue.Value);
       }

@@ -9,6 +9,8 @@ namespace Calsarix.WinForm
     public partial class MainForm : Form, Contracts.IMainWindow, IPartImportsSatisfiedNotification
     {
         private FormWindowState previousState = FormWindowState.Normal;
+        // the state to return to from full screen; previousState follows every size change
+        private FormWindowState stateBeforeFullScreen = FormWindowState.Normal;
         private bool isFullScreen = false;
 
         #region Field imports
@@ -45,13 +47,13 @@ namespace Calsarix.WinForm
         public void TurnOffFullScreen()
         {
             this.FormBorderStyle = FormBorderStyle.Sizable;
-            this.WindowState = previousState;
-            this.TopMost = true;
+            this.WindowState = stateBeforeFullScreen;
+            this.TopMost = false;
         }
 
         public void TurnOnFullScreen()
         {
-            previousState = this.WindowState;
+            stateBeforeFullScreen = this.WindowState;
             this.WindowState = FormWindowState.Normal;
             this.FormBorderStyle = FormBorderStyle.None;
             this.WindowState = FormWindowState.Maximized;

@@ -52,7 +52,7 @@ namespace Calsarix.Core
         {
             if (this.databaseManager.IsRecentFileExists(file.FileName))
             {
-                if (file.LastZoomLevel > 0 && file.LastCoordinates.Latitude > 0)
+                if (file.LastZoomLevel > 0 && file.LastCoordinates.Latitude != 0)
                     this.databaseManager.UpdateRecentFiles(file.FileName, file.LastCoordinates.Latitude, file.LastCoordinates.Longtitude, file.LastZoomLevel);
                 else
                     this.databaseManager.UpdateRecentFiles(file.FileName);

@@ -71,7 +71,7 @@ namespace Calsarix.Osm.Converter
         //     function is a value in percentage
         //
         //   reportCompilet:
-        //     Action which is called when function is done.
+        //     Action which is called when function is done, with true if it was canceled or failed.
         public void ConvertToBinary(Action<double> reportProgress, Action<bool> reportComplet)
         {
             //Function in which background worker is run
@@ -82,7 +82,7 @@ namespace Calsarix.Osm.Converter
             };
             backgroundWorker.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs e)
             {
-                reportComplet(e.Cancelled);
+                reportComplet(e.Cancelled || e.Error != null);
             };
             backgroundWorker.DoWork += convertToBinnary;
             backgroundWorker.RunWorkerAsync();
@@ -228,7 +228,7 @@ namespace Calsarix.Osm.Converter
             for (byte zoomLevel = way.GetMinZoomLevel(); zoomLevel <= 18; ++zoomLevel)
             {
                 //Check is it way is area or not
-                if (way.Nodes[0] == way.Nodes[way.Nodes.Count - 1]) isCurrentWayArea = true;
+                isCurrentWayArea = way.Nodes[0] == way.Nodes[way.Nodes.Count - 1];
                 //Convert way to the tile index and on screen coordinates
                 Polygon wayPolygon = new Polygon(way.Nodes.Select(n => Wgs84ToPoint(n, zoomLevel)).ToArray());
 

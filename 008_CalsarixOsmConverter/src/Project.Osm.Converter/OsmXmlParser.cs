@@ -90,6 +90,7 @@ namespace Calsarix.Osm.Converter
                                   Id = (UInt32)item.Attribute("id"),
                                   Version = (byte)version,
                                   Nodes = item.Descendants("nd").Select(n => (UInt32)n.Attribute("ref"))
+                                  .Where(ni => nodes.ContainsKey(ni)) // an extract may lack nodes of its ways
                                   .Select(ni => nodes[ni].Coordinates).ToList(),
                                   Attributes = (from t in item.Descendants("tag")
                                                 let k = (string)t.Attribute("k")
@@ -143,7 +144,8 @@ namespace Calsarix.Osm.Converter
             {
                 XElement el = null;
                 reader.MoveToContent();
-                while (reader.Read())
+                // ReadFrom leaves the reader on the node after the element, which may be the next node
+                while ((reader.NodeType == XmlNodeType.Element && reader.Name == NodeTag) || reader.Read())
                 {
                     if (reader.NodeType == XmlNodeType.Element && reader.Name == NodeTag)
                     {

@@ -41,7 +41,7 @@ namespace Calsarix.BackEnd.Services
                 return null;
 
             DetachedCriteria criteria = coordinatesRepository.Criteria;
-            criteria.Add(Restrictions.Like("Element", element));
+            criteria.Add(Restrictions.Eq("Element", element));
             criteria.AddOrder(Order.Desc("Time"));
 
             return coordinatesRepository.FindFirst(criteria);
@@ -55,7 +55,7 @@ namespace Calsarix.BackEnd.Services
         public IEnumerable<Coordinates> GetLastCoordinates(MapElement element, int count)
         {
             DetachedCriteria criteria = coordinatesRepository.Criteria;
-            criteria.Add(Restrictions.Like("Element", element));
+            criteria.Add(Restrictions.Eq("Element", element));
 
             return coordinatesRepository.FindAll(criteria, 0, count, Order.Desc("Time"));
         }
@@ -78,7 +78,7 @@ namespace Calsarix.BackEnd.Services
         {
             DetachedCriteria criteria = coordinatesRepository.Criteria;
             criteria.Add(Restrictions.Ge("Time", sinceTime));
-            criteria.Add(Restrictions.Like("Element", element));
+            criteria.Add(Restrictions.Eq("Element", element));
 
             return coordinatesRepository.FindAll(criteria, Order.Desc("Time"));
         }

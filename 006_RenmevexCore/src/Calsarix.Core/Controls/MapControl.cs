@@ -163,11 +163,11 @@ namespace Calsarix.Core.Controls
                     this.newZoomLevel = this.ZoomLevel;
                 }
 
-                if (delta > 0)
+                if (delta > 0 && this.newZoomLevel < 18)
                 {
                     this.newZoomLevel++;
                 }
-                else if (delta < 0)
+                else if (delta < 0 && this.newZoomLevel > 1)
                 {
                     this.newZoomLevel--;
                 }

@@ -152,7 +152,7 @@ namespace Calsarix.Core.Services
                 {
                     Header = recentFile.FileName,
                     IsEnabled = true,
-                    Action = parametr => { OpenFile(parametr.ToString(), recentFile.Format); }
+                    Action = parametr => { CloseAll(); OpenFile(parametr.ToString(), recentFile.Format); }
                 };
                 menuService.RegisterSubMenuItem(item, command);
             }

@@ -63,8 +63,8 @@ namespace Calsarix.Core.Services
             if (index < 0)
                 return null;
 
-            IMenuItem menuItem = new SideMenuItem(menuCommand);
-            sideMenu.AddItem(menuItem, 0);
+            IMenuItem menuItem = MenuItemFactory.Create(MenuType.SubMenu, menuCommand);
+            sideMenu[index].AddItem(menuItem, 0);
 
             return menuItem;
         }

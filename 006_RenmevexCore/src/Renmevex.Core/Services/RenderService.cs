@@ -125,7 +125,7 @@ namespace Calsarix.Core.Services
 
         public void RenderDynamicObject(int id, Wgs84 coordinates, StyleSheet style, string text)
         {
-            DynamicObject dynamicObject = new DynamicObject(id, coordinates, style);
+            DynamicObject dynamicObject = new DynamicObject(id, coordinates, style) { Comment = text };
             RenderDynamicObject(dynamicObject);
         }
 

@@ -10,6 +10,7 @@ namespace Calsarix.Library.Navigation
             //Split it into degree and minute
             int degreeMarkerIndex = DM.IndexOf('°');
             int minuteMarkerIndex = DM.IndexOf('\'');
+            int secondMarkerIndex = DM.IndexOf('"');
 
             string d = DM.Substring(0, degreeMarkerIndex);
             int degree = int.Parse(d);
@@ -18,6 +19,8 @@ namespace Calsarix.Library.Navigation
             float minute = float.Parse(m, System.Globalization.CultureInfo.InvariantCulture);
 
             double second = (minute * 60) / 3600;
+            if (secondMarkerIndex > minuteMarkerIndex)
+                second += float.Parse(DM.Substring(minuteMarkerIndex + 1, secondMarkerIndex - minuteMarkerIndex - 1), System.Globalization.CultureInfo.InvariantCulture) / 3600;
 
 
             return (float)((degree + second) * (DM.EndsWith("S") || DM.EndsWith("W") ? -1 : 1));

@@ -140,7 +140,7 @@ namespace Calsarix.Library.Navigation
         /// Converts a MapTile to quadkey. Tile X, Y and levelOfDetail are packed inside the quadkey.
         /// </summary>
         /// <param name="tile">MapTile, the index of the tile where X and Y are indicies of the tile</param>
-        /// <returns>The quadkey digits parsed as a long</returns>
+        /// <returns>The quadkey digits after a leading 1, as a base-4 number</returns>
         public static long ConvertToQuadKey(MapTile tile)
         {
             uint maxTile = GetMapSize(tile.LevelOfDetail) / 256;
@@ -149,7 +149,7 @@ namespace Calsarix.Library.Navigation
                 throw new ArgumentOutOfRangeException("tile", "Tile is out of map.");
             }
             
-            StringBuilder quadKey = new StringBuilder();
+            long quadKey = 1;
 
             for (byte i = tile.LevelOfDetail; i > 0; i--)
             {
@@ -166,9 +166,9 @@ namespace Calsarix.Library.Navigation
                     digit++;
                 }
 
-                quadKey.Append(digit);
+                quadKey = quadKey * 4 + (digit - '0');
             }
-            return Int64.Parse(quadKey.ToString());
+            return quadKey;
         }
 
         /// <summary>
@@ -191,7 +191,9 @@ namespace Calsarix.Library.Navigation
         /// <returns>A Maptile that represents the map tile specified in the quadkey</returns>
         public static MapTile QuadKeyToTile(long quadKey)
         {
-            string sQuadKey = quadKey.ToString();
+            string sQuadKey = string.Empty;
+            for (; quadKey > 1; quadKey /= 4)
+                sQuadKey = (char)('0' + quadKey % 4) + sQuadKey;
 
             //Create tile with level of detail = length of quadkey
             MapTile tile = new MapTile(0, 0, (byte)sQuadKey.Length);

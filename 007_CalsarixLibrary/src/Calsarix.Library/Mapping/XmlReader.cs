@@ -8,7 +8,8 @@ namespace Calsarix.Library
     {
         public static IEnumerable<XElement> StreamElements(this XmlReader reader, string matchName)
         {
-            while (reader.ReadToFollowing(matchName))
+            // ReadFrom leaves the reader on the node after the element, which may be the next match
+            while ((reader.NodeType == XmlNodeType.Element && reader.Name == matchName) || reader.ReadToFollowing(matchName))
             {
                 yield return (XElement)XNode.ReadFrom(reader);
             }

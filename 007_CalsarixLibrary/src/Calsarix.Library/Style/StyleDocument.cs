@@ -46,6 +46,8 @@ namespace Calsarix.Library.Style
                     if(style.Children[i].Selector == item.ToString())
                     {
                         style = style.Children[i];
+                        // go on from the first child of the matched one
+                        i = -1;
                         break;
                     }
                 }

@@ -148,10 +148,10 @@ namespace Calsarix.Library
                 throw new ArgumentOutOfRangeException("tile", "Tile is out of map.");
             }
 
-            StringBuilder quadKey = new StringBuilder();
+            long quadKey = 1;
             // a tile is represented by an id with the same number of digits as the level of detail
             // each digit represents the quadrant of the map and is in [0..3] ; top left = 0
-            // go down the tile coordinates by level of detail and build the id bit by bit
+            // go down the tile coordinates by level of detail and build the id bit by bit, after a leading 1 in base 4
             for (int i = tile.LevelOfDetail; i > 0; i--)
             {
                 char digit = '0';
@@ -165,10 +165,10 @@ namespace Calsarix.Library
                     digit++;
                     digit++;
                 }
-                quadKey.Append(digit);
+                quadKey = quadKey * 4 + (digit - '0');
             }
 
-            return long.Parse(quadKey.ToString());
+            return quadKey;
         }
 
         public static long ConvertToQuadKey(Wgs84 coordinates, byte levelOfDetail)
@@ -181,7 +181,9 @@ namespace Calsarix.Library
 
         public static MapTile QuadKeyToTile(long quadKey)
         {
-            string key = quadKey.ToString();
+            string key = string.Empty;
+            for (; quadKey > 1; quadKey /= 4)
+                key = (char)('0' + quadKey % 4) + key;
             MapTile tile = new MapTile(0, 0, (byte)key.Length);
             for (int i = tile.LevelOfDetail; i > 0; i--)
             {

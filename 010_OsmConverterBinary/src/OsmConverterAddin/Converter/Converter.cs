@@ -53,12 +53,12 @@ namespace Calsarix.Osm.Converter
         {
             xmlParser = null;
         }
-        /// <param name="reportComplet">True if process was canceled</param>
+        /// <param name="reportComplet">True if process was canceled or failed</param>
         public void ConvertToBinary(Action<double> reportProgress, Action<bool> reportComplet)
         {
             backgroundWorker = new BackgroundWorker() { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
             backgroundWorker.ProgressChanged += (object sender, ProgressChangedEventArgs e) => { reportProgress(e.ProgressPercentage); };
-            backgroundWorker.RunWorkerCompleted += (object sender, RunWorkerCompletedEventArgs e) => { reportComplet(e.Cancelled); };
+            backgroundWorker.RunWorkerCompleted += (object sender, RunWorkerCompletedEventArgs e) => { reportComplet(e.Cancelled || e.Error != null); };
             backgroundWorker.DoWork += convertToBinnary;
             backgroundWorker.RunWorkerAsync();
         }
@@ -152,8 +152,7 @@ namespace Calsarix.Osm.Converter
             usedQuadKeys.Clear();
             for (byte zoomLevel = way.GetMinZoomLevel(); zoomLevel <= 18; ++zoomLevel)
             {
-                if (way.Nodes[0] == way.Nodes[way.Nodes.Count - 1])
-                    isCurrentWayArea = true;
+                isCurrentWayArea = way.Nodes[0] == way.Nodes[way.Nodes.Count - 1];
                 Polygon wayPolygon = new Polygon(way.Nodes.Select(n => Wgs84ToPoint(n, zoomLevel)).ToArray());
                 switch (determineAreaSize(wayPolygon, zoomLevel, offset))
                 {

@@ -77,7 +77,7 @@ namespace Calsarix.Project
 
         public void Draw(Graphics graphics, Func<Wgs84, PointF> convertToPoint)
         {
-            if (status == MapObjectStatus.Disabled)
+            if (Status == MapObjectStatus.Disabled)
                 return;
 
             var type = Style.SymbolTemplate.Type;
@@ -137,6 +137,7 @@ namespace Calsarix.Project
         void setNewPosition(Wgs84 newPosition)
         {
             LastPositions.AddLast(newPosition);
+            LastUpdate = DateTime.Now;
             if (LastPositions.Count > lastPositionCount)
                 LastPositions.RemoveFirst();
         }

@@ -35,16 +35,22 @@ namespace Calsarix.Project
         {
             checkSignalTimer = new Timer(checkSignalInterval);
             checkSignalTimer.Elapsed += checkSignalTimer_Elapsed;
+            checkSignalTimer.Start();
+        }
+
+        public void Close()
+        {
+            checkSignalTimer.Dispose();
         }
 
         private void checkSignalTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             var timeout = TimeSpan.FromSeconds(LostSignalTimeout);
 
-            for (int i = 0; i < RegistredObjects.Count; i++)
+            foreach (DynamicMapObject registred in RegistredObjects.Values)
             {
-                if ((DateTime.Now - RegistredObjects[i].LastUpdate) > timeout)
-                    RegistredObjects[i].Status = MapObjectStatus.Offline;
+                if ((DateTime.Now - registred.LastUpdate) > timeout)
+                    registred.Status = MapObjectStatus.Offline;
             }
         }
     }

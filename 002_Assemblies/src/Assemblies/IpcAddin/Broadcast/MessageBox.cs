@@ -42,9 +42,12 @@ namespace Calsarix.Communication
 
         public void AddMessage(Coordinates message)
         {
-            if (Messages.ContainsKey(message.Element.Id))
-                Messages.Remove(message.Element.Id);
-            Messages.Add(message.Element.Id, message);
+            lock (Messages)
+            {
+                if (Messages.ContainsKey(message.Element.Id))
+                    Messages.Remove(message.Element.Id);
+                Messages.Add(message.Element.Id, message);
+            }
         }
 
         public void Stop()
@@ -54,10 +57,14 @@ namespace Calsarix.Communication
 
         void sendingTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
-            if (Messages.Count == 0) return;
-            var messagesToSend = Messages.Select(m => m.Value).ToArray();
-            SendMessagesCallback(messagesToSend);
-            Messages.Clear();
+            // the timer calls in on a thread of its own, while coordinates are added
+            lock (Messages)
+            {
+                if (Messages.Count == 0) return;
+                var messagesToSend = Messages.Select(m => m.Value).ToArray();
+                SendMessagesCallback(messagesToSend);
+                Messages.Clear();
+            }
         }
     }
 }

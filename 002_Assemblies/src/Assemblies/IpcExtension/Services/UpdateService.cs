@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel;
 using Calsarix.Contracts.Communication;
@@ -12,7 +13,8 @@ namespace Calsarix.Communication
     {
         #region Fields
 
-        IUpdateCallback callbackInstance;
+        // each subscriber's handler, calling its own callback
+        private Dictionary<string, MessageEventHandler> subscribers = new Dictionary<string, MessageEventHandler>();
         private Contracts.Communication.Coordinates[] messages;
 
         #endregion
@@ -33,14 +35,18 @@ namespace Calsarix.Communication
 
         public void Subscribe(string id)
         {
-            callbackInstance = OperationContext.Current.GetCallbackChannel<IUpdateCallback>();
-            Broadcast += raiseBroadcastEvent;
+            IUpdateCallback callbackInstance = OperationContext.Current.GetCallbackChannel<IUpdateCallback>();
+            subscribers[id] = (sender, e) => raiseBroadcastEvent(callbackInstance, sender);
+            Broadcast += subscribers[id];
             Console.WriteLine("{0}: {1} has connected", DateTime.Now, id);
         }
 
         public void Unsubscribe(string id)
         {
-            Broadcast -= raiseBroadcastEvent;
+            MessageEventHandler handler;
+            if (subscribers.TryGetValue(id, out handler))
+                Broadcast -= handler;
+            subscribers.Remove(id);
             Console.WriteLine("{0}: {1} has disconnected", DateTime.Now, id);
         }
 
@@ -48,7 +54,7 @@ namespace Calsarix.Communication
 
         #region Private Methods
 
-        private void raiseBroadcastEvent(object sender, EventArgs e)
+        private void raiseBroadcastEvent(IUpdateCallback callbackInstance, object sender)
         {
             try
             {

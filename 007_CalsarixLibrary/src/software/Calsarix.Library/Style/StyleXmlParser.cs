@@ -48,7 +48,7 @@ namespace Calsarix.Library.Style
       if (children == null)
         return null;
 
-      return children.Descendants("style")
+      return children.Elements("style")
         .Select(c => createStyle(c))
         .ToList();
     }

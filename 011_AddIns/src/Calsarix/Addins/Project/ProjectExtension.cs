@@ -71,6 +71,8 @@ namespace Calsarix.Project
         public void CloseProject()
         {
             ipcService.CoordinatesUpdated -= ipcService_CoordinatesUpdated;
+            if (project != null)
+                project.Close();
             project = null;
         }
     }
