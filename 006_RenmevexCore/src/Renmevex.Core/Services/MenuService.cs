@@ -63,10 +63,7 @@ namespace Calsarix.Core.Services
             if (index < 0)
                 return null;
 
-            IMenuItem menuItem = MenuItemFactory.Create(MenuType.SubMenu, menuCommand);
-            sideMenu[index].AddItem(menuItem, 0);
-
-            return menuItem;
+            return RegisterSubMenuItem(sideMenu[index], menuCommand);
         }
 
         public IMenuItem RegisterSubMenuItem(IMenuItem parentItem, IMenuCommand menuCommand)
