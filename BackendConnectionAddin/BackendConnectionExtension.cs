@@ -16,7 +16,7 @@ namespace Calsarix.BackendConnection
 
         public void Unload()
         {
-            client.UnsuscribeFromService();
+            client.UnsubscribeFromService();
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
+using Calsarix.Contracts;
+using Calsarix.Contracts.Communication;
 
 namespace Calsarix.BackendConnection.Services
 {
@@ -11,7 +13,7 @@ namespace Calsarix.BackendConnection.Services
         [Import]
         private Client client = null;
 
-        public event Calsarix.Contracts.CoordinatesEventHandler CoordinatesUpdated
+        public event CoordinatesEventHandler CoordinatesUpdated
         {
             add { client.UpdatesReceived += value; }
             remove { client.UpdatesReceived -= value; }
@@ -31,50 +33,50 @@ namespace Calsarix.BackendConnection.Services
         {
         }
 
-        public Calsarix.Contracts.Communication.Coordinates GetLastCoordinates(int elementId)
+        public Coordinates GetLastCoordinates(int elementId)
         {
             var result = client.BackEndService.GetLastCoordinatesOfElement(elementId);
             client.CloseSimpleChannel();
             return result;
         }
 
-        public List<Calsarix.Contracts.Communication.Coordinates> GetLastCoordinates(int elementId, int count)
+        public List<Coordinates> GetLastCoordinates(int elementId, int count)
         {
             var result = client.BackEndService.GetCoordinatesOfElement(elementId, count);
             client.CloseSimpleChannel();
             return result;
         }
 
-        public List<Calsarix.Contracts.Communication.Coordinates> GetCoordinates(DateTime sinceTime)
+        public List<Coordinates> GetCoordinates(DateTime sinceTime)
         {
             var result = client.BackEndService.GetCoordinatesByTime(sinceTime);
             client.CloseSimpleChannel();
             return result;
         }
 
-        public void InsertMapObject(Calsarix.Contracts.Communication.MapElement element)
+        public void InsertMapObject(MapElement element)
         {
-            var result = client.BackEndService.InsertMapObject(element);
+            client.BackEndService.InsertMapObject(element);
             client.CloseSimpleChannel();
         }
 
-        public Calsarix.Contracts.Communication.MapElement GetMapObject(int id)
+        public MapElement GetMapObject(int id)
         {
             var result = client.BackEndService.GetMapObject(id);
             client.CloseSimpleChannel();
             return result;
         }
 
-        public List<Calsarix.Contracts.Communication.MapElement> GetMapObjects(int[] ids)
+        public List<MapElement> GetMapObjects(int[] ids)
         {
             var result = client.BackEndService.GetMapObjects(ids);
             client.CloseSimpleChannel();
             return result;
         }
 
-        public void UpdateMapObject(Calsarix.Contracts.Communication.MapElement mapObject)
+        public void UpdateMapObject(MapElement mapObject)
         {
-            var result = client.BackEndService.UpdateMapObject(mapObject);
+            client.BackEndService.UpdateMapObject(mapObject);
             client.CloseSimpleChannel();
         }
     }

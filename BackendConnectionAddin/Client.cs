@@ -62,12 +62,12 @@ namespace Calsarix.BackendConnection
             {
                 duplexProxy = null;
                 loggingService.LogError(e.Message);
-                IStatusBarItem item1 = statusBarService.RegisterItem(StatusBarItemType.Text, 1);
-                item1.Text = "Cannot connect to the back end.";
+                IStatusBarItem item = statusBarService.RegisterItem(StatusBarItemType.Text, 1);
+                item.Text = "Cannot connect to the back end.";
             }
         }
 
-        public void UnsuscribeFromService()
+        public void UnsubscribeFromService()
         {
             if (duplexProxy != null)
             {
