@@ -17,17 +17,17 @@ namespace Calsarix.Communication
 
         #region IBackEndService Members
 
-        public List<Contracts.Communication.Coordinates> GetCoordinatesByTime(DateTime sinceTime)
+        public List<Coordinates> GetCoordinatesByTime(DateTime sinceTime)
         {
             return databaseService.GetCoordinates(sinceTime).ToList();
         }
 
-        public List<Contracts.Communication.Coordinates> GetCoordinatesOfElement(int elementId, int count)
+        public List<Coordinates> GetCoordinatesOfElement(int elementId, int count)
         {
             return databaseService.GetLastCoordinates(elementId, count).ToList();
         }
 
-        public Contracts.Communication.Coordinates GetLastCoordinatesOfElement(int elementId)
+        public Coordinates GetLastCoordinatesOfElement(int elementId)
         {
             return databaseService.GetLastCoordinates(elementId);
         }

@@ -2,7 +2,7 @@ using System;
 using Calsarix.Contracts;
 using System.ComponentModel.Composition;
 using System.ServiceModel;
-using Calsarix.Communication;
+using Calsarix.Contracts.Communication;
 using Calsarix.BackEnd.Services;
 
 namespace Calsarix.Communication
@@ -12,13 +12,13 @@ namespace Calsarix.Communication
     {
         #region Constants
 
-        private const string PipeHostAdress = @"net.pipe://localhost";
+        private const string PipeHostAddress = @"net.pipe://localhost";
 
-        private const string DuplexHttpHostAdress = @"http://localhost:8000";
-        private const string HttpHostAdress = @"http://localhost:8008";
+        private const string DuplexHttpHostAddress = @"http://localhost:8000";
+        private const string HttpHostAddress = @"http://localhost:8008";
 
-        private const string DuplexTcpHostAdress = @"net.tcp://localhost:8001";
-        private const string TcpHostAdress = @"net.tcp://localhost:8009";
+        private const string DuplexTcpHostAddress = @"net.tcp://localhost:8001";
+        private const string TcpHostAddress = @"net.tcp://localhost:8009";
 
         #endregion
 
@@ -66,9 +66,9 @@ namespace Calsarix.Communication
 
         private void initializeSimpleHost()
         {
-            Uri[] baseAdresses = new Uri[] { new Uri(HttpHostAdress), new Uri(PipeHostAdress), new Uri(TcpHostAdress) };
-            var ifaceType = typeof(Contracts.Communication.IBackEndService);
-            simpleHost = new ServiceHost(simpleService, baseAdresses);
+            Uri[] baseAddresses = new Uri[] { new Uri(HttpHostAddress), new Uri(PipeHostAddress), new Uri(TcpHostAddress) };
+            var ifaceType = typeof(IBackEndService);
+            simpleHost = new ServiceHost(simpleService, baseAddresses);
             simpleHost.AddServiceEndpoint(ifaceType, new WSHttpBinding(), "CalsarixHttpSimple");
             simpleHost.AddServiceEndpoint(ifaceType, new NetNamedPipeBinding(), "CalsarixPipeSimple");
             simpleHost.AddServiceEndpoint(ifaceType, new NetTcpBinding(), "CalsarixTcpSimple");
@@ -78,9 +78,9 @@ namespace Calsarix.Communication
 
         private void initializeDuplexHost()
         {
-            Uri[] baseAdresses = new Uri[] { new Uri(DuplexTcpHostAdress), new Uri(PipeHostAdress) };
-            var ifaceType = typeof(Contracts.Communication.IUpdateEventService);
-            duplexHost = new ServiceHost(duplexService, baseAdresses);
+            Uri[] baseAddresses = new Uri[] { new Uri(DuplexTcpHostAddress), new Uri(PipeHostAddress) };
+            var ifaceType = typeof(IUpdateEventService);
+            duplexHost = new ServiceHost(duplexService, baseAddresses);
             duplexHost.AddServiceEndpoint(ifaceType, new NetTcpBinding(), "CalsarixTcpDuplex");
             duplexHost.AddServiceEndpoint(ifaceType, new NetNamedPipeBinding(), "CalsarixPipeDuplex");
             duplexHost.Open();
@@ -90,7 +90,7 @@ namespace Calsarix.Communication
         void databaseService_CoordinatesInserted(object sender, CoordinatesEventArgs e)
         {
             foreach (var coord in e.Coordinates)
-                messageBox.AddMessage((Contracts.Communication.Coordinates)coord);
+                messageBox.AddMessage((Coordinates)coord);
         }
 
         #endregion

@@ -33,7 +33,7 @@ namespace Calsarix.Communication
         public MessageBox(int sendingInterval)
         {
             Messages = new Dictionary<int, Coordinates>();
-            sendingTimer = new System.Timers.Timer((double)sendingInterval);
+            sendingTimer = new System.Timers.Timer(sendingInterval);
             sendingTimer.Elapsed += sendingTimer_Elapsed;
             sendingTimer.Start();
         }

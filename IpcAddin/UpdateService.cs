@@ -15,7 +15,7 @@ namespace Calsarix.Communication
 
         // each subscriber's handler, calling its own callback
         private Dictionary<string, MessageEventHandler> subscribers = new Dictionary<string, MessageEventHandler>();
-        private Contracts.Communication.Coordinates[] messages;
+        private Coordinates[] messages;
 
         #endregion
 
@@ -27,7 +27,7 @@ namespace Calsarix.Communication
 
         #region IUpdateEventService Members
 
-        public void SendMessages(Contracts.Communication.Coordinates[] messages)
+        public void SendMessages(Coordinates[] messages)
         {
             this.messages = messages;
             iterate(new EventArgs());
