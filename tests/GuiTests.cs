@@ -47,7 +47,7 @@ namespace Calsarix.Tests
 
             Button plus = Hosts.Controls<Button>(mainWindow).Single(b => b.Text == "+");
             Button minus = Hosts.Controls<Button>(mainWindow).Single(b => b.Text == "-");
-            Label zoomLabel = Hosts.Controls<Label>(mainWindow).Single(l => l.Name == "label1");
+            Label zoomLabel = Hosts.Controls<Label>(mainWindow).Single(l => l.Name == "zoomLevelLabel");
             plus.PerformClick();
             plus.PerformClick();
             minus.PerformClick();

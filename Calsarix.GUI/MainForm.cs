@@ -4,9 +4,10 @@ namespace Calsarix.WinForm
     using System.Drawing;
     using System.Windows.Forms;
     using System.ComponentModel.Composition;
+    using Calsarix.Contracts;
 
-    [Export(typeof(Calsarix.Contracts.IMainWindow))]
-    public partial class MainForm : Form, Contracts.IMainWindow, IPartImportsSatisfiedNotification
+    [Export(typeof(IMainWindow))]
+    public partial class MainForm : Form, IMainWindow, IPartImportsSatisfiedNotification
     {
         private FormWindowState previousState = FormWindowState.Normal;
         // the state to return to from full screen; previousState follows every size change
@@ -15,14 +16,14 @@ namespace Calsarix.WinForm
 
         #region Field imports
 
-        [Import(typeof(Calsarix.Contracts.IStatusBar))]
-        private Contracts.IStatusBar statusBar = null;
+        [Import(typeof(IStatusBar))]
+        private IStatusBar statusBar = null;
 
-        [Import("MainMapControl", typeof(Calsarix.Contracts.IMapControl))]
-        private Contracts.IMapControl mapControl = null;
+        [Import("MainMapControl", typeof(IMapControl))]
+        private IMapControl mapControl = null;
 
-        [Import("SideMenu", typeof(Calsarix.Contracts.IMenu))]
-        private Contracts.IMenu sideMenu = null;
+        [Import("SideMenu", typeof(IMenu))]
+        private IMenu sideMenu = null;
 
         #endregion
 
@@ -105,9 +106,9 @@ namespace Calsarix.WinForm
 
         public void OnImportsSatisfied()
         {
-            this.upperLayoutSplitContainer.Panel1.Controls.Add((System.Windows.Forms.Control)sideMenu);
-            this.upperLayoutSplitContainer.Panel2.Controls.Add((System.Windows.Forms.Control)mapControl);
-            this.lowerLayoutSplitContainer.Panel2.Controls.Add((System.Windows.Forms.Control)statusBar);
+            this.upperLayoutSplitContainer.Panel1.Controls.Add((Control)sideMenu);
+            this.upperLayoutSplitContainer.Panel2.Controls.Add((Control)mapControl);
+            this.lowerLayoutSplitContainer.Panel2.Controls.Add((Control)statusBar);
         }
 
 
@@ -116,22 +117,22 @@ namespace Calsarix.WinForm
             IsFullScreen = !IsFullScreen;
         }
 
-        private void button1_Click_1(object sender, EventArgs e)
+        private void zoomInButton_Click(object sender, EventArgs e)
         {
             long ticks = DateTime.Now.Ticks;
             mapControl.ZoomLevel += 1;
 
             int elapsedMilliseconds = TimeSpan.FromTicks(DateTime.Now.Ticks - ticks).Milliseconds;
-            label1.Text = string.Format("{0}: {1}", mapControl.ZoomLevel, elapsedMilliseconds);
+            zoomLevelLabel.Text = string.Format("{0}: {1}", mapControl.ZoomLevel, elapsedMilliseconds);
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void zoomOutButton_Click(object sender, EventArgs e)
         {
             long ticks = DateTime.Now.Ticks;
             mapControl.ZoomLevel -= 1;
 
             int elapsedMilliseconds = TimeSpan.FromTicks(DateTime.Now.Ticks - ticks).Milliseconds;
-            label1.Text = string.Format("{0}: {1}", mapControl.ZoomLevel, elapsedMilliseconds);
+            zoomLevelLabel.Text = string.Format("{0}: {1}", mapControl.ZoomLevel, elapsedMilliseconds);
         }
 
 

@@ -20,9 +20,9 @@ namespace Calsarix.WinForm
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainForm));
             this.lowerLayoutSplitContainer = new System.Windows.Forms.SplitContainer();
             this.upperLayoutSplitContainer = new System.Windows.Forms.SplitContainer();
-            this.label1 = new System.Windows.Forms.Label();
-            this.button2 = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
+            this.zoomLevelLabel = new System.Windows.Forms.Label();
+            this.zoomOutButton = new System.Windows.Forms.Button();
+            this.zoomInButton = new System.Windows.Forms.Button();
             this.lowerLayoutSplitContainer.Panel1.SuspendLayout();
             this.lowerLayoutSplitContainer.SuspendLayout();
             this.upperLayoutSplitContainer.Panel2.SuspendLayout();
@@ -58,45 +58,45 @@ namespace Calsarix.WinForm
             // 
             // upperLayoutSplitContainer.Panel2
             // 
-            this.upperLayoutSplitContainer.Panel2.Controls.Add(this.label1);
-            this.upperLayoutSplitContainer.Panel2.Controls.Add(this.button2);
-            this.upperLayoutSplitContainer.Panel2.Controls.Add(this.button1);
+            this.upperLayoutSplitContainer.Panel2.Controls.Add(this.zoomLevelLabel);
+            this.upperLayoutSplitContainer.Panel2.Controls.Add(this.zoomOutButton);
+            this.upperLayoutSplitContainer.Panel2.Controls.Add(this.zoomInButton);
             this.upperLayoutSplitContainer.Panel2.Padding = new System.Windows.Forms.Padding(0, 5, 5, 0);
             this.upperLayoutSplitContainer.Size = new System.Drawing.Size(784, 418);
             this.upperLayoutSplitContainer.SplitterWidth = 1;
             this.upperLayoutSplitContainer.TabIndex = 0;
             // 
-            // label1
+            // zoomLevelLabel
             // 
-            this.label1.AutoSize = true;
-            this.label1.BackColor = System.Drawing.Color.WhiteSmoke;
-            this.label1.Location = new System.Drawing.Point(10, 37);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(35, 13);
-            this.label1.TabIndex = 2;
-            this.label1.Text = "label1";
+            this.zoomLevelLabel.AutoSize = true;
+            this.zoomLevelLabel.BackColor = System.Drawing.Color.WhiteSmoke;
+            this.zoomLevelLabel.Location = new System.Drawing.Point(10, 37);
+            this.zoomLevelLabel.Name = "zoomLevelLabel";
+            this.zoomLevelLabel.Size = new System.Drawing.Size(35, 13);
+            this.zoomLevelLabel.TabIndex = 2;
+            this.zoomLevelLabel.Text = "label1";
             // 
-            // button2
+            // zoomOutButton
             // 
-            this.button2.BackColor = System.Drawing.Color.WhiteSmoke;
-            this.button2.Location = new System.Drawing.Point(7, 57);
-            this.button2.Name = "button2";
-            this.button2.Size = new System.Drawing.Size(25, 23);
-            this.button2.TabIndex = 1;
-            this.button2.Text = "-";
-            this.button2.UseVisualStyleBackColor = false;
-            this.button2.Click += new System.EventHandler(this.button2_Click);
+            this.zoomOutButton.BackColor = System.Drawing.Color.WhiteSmoke;
+            this.zoomOutButton.Location = new System.Drawing.Point(7, 57);
+            this.zoomOutButton.Name = "zoomOutButton";
+            this.zoomOutButton.Size = new System.Drawing.Size(25, 23);
+            this.zoomOutButton.TabIndex = 1;
+            this.zoomOutButton.Text = "-";
+            this.zoomOutButton.UseVisualStyleBackColor = false;
+            this.zoomOutButton.Click += new System.EventHandler(this.zoomOutButton_Click);
             // 
-            // button1
+            // zoomInButton
             // 
-            this.button1.BackColor = System.Drawing.Color.WhiteSmoke;
-            this.button1.Location = new System.Drawing.Point(7, 8);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(25, 23);
-            this.button1.TabIndex = 0;
-            this.button1.Text = "+";
-            this.button1.UseVisualStyleBackColor = false;
-            this.button1.Click += new System.EventHandler(this.button1_Click_1);
+            this.zoomInButton.BackColor = System.Drawing.Color.WhiteSmoke;
+            this.zoomInButton.Location = new System.Drawing.Point(7, 8);
+            this.zoomInButton.Name = "zoomInButton";
+            this.zoomInButton.Size = new System.Drawing.Size(25, 23);
+            this.zoomInButton.TabIndex = 0;
+            this.zoomInButton.Text = "+";
+            this.zoomInButton.UseVisualStyleBackColor = false;
+            this.zoomInButton.Click += new System.EventHandler(this.zoomInButton_Click);
             // 
             // MainForm
             // 
@@ -123,8 +123,8 @@ namespace Calsarix.WinForm
 
         private System.Windows.Forms.SplitContainer lowerLayoutSplitContainer;
         private System.Windows.Forms.SplitContainer upperLayoutSplitContainer;
-        private System.Windows.Forms.Button button1;
-        private System.Windows.Forms.Button button2;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Button zoomInButton;
+        private System.Windows.Forms.Button zoomOutButton;
+        private System.Windows.Forms.Label zoomLevelLabel;
     }
 }

@@ -2,6 +2,7 @@ using System.Windows.Forms;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Reflection;
+using Calsarix.Contracts;
 
 namespace Calsarix.WinForm
 {
@@ -12,12 +13,12 @@ namespace Calsarix.WinForm
         #region Imports
 
         [Import]
-        private Calsarix.Contracts.IFileService fileService = null;
+        private IFileService fileService = null;
 
-        [Import(typeof(Calsarix.Contracts.IExtensionManager))]
-        public Contracts.IExtensionManager ExtensionManager { get; set; }
+        [Import(typeof(IExtensionManager))]
+        public IExtensionManager ExtensionManager { get; set; }
 
-        [Import(typeof(Contracts.IMainWindow))]
+        [Import(typeof(IMainWindow))]
         public MainForm MainWindow { get; set; }
 
         #endregion
