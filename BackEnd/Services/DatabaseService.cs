@@ -16,12 +16,12 @@ namespace Calsarix.BackEnd.Services
 
         public event CoordinatesEventHandler CoordinatesInserted;
 
-        public void InsertCoordinates(float latitutde, float longitude, DateTime time, int elementId)
+        public void InsertCoordinates(float latitude, float longitude, DateTime time, int elementId)
         {
             MapElement element = elementRepository.Get(elementId);
             Coordinates coordinates = new Coordinates()
             {
-                Latitude = latitutde,
+                Latitude = latitude,
                 Longitude = longitude,
                 Time = time,
                 Element = element
@@ -62,8 +62,7 @@ namespace Calsarix.BackEnd.Services
 
         public IEnumerable<Coordinates> GetLastCoordinates(DateTime lastUpdateTime)
         {
-            IEnumerable<Coordinates> listOfCoordinatesList = GetCoordinates(lastUpdateTime);
-            return listOfCoordinatesList;
+            return GetCoordinates(lastUpdateTime);
         }
 
         public IEnumerable<Coordinates> GetCoordinates(DateTime sinceTime)

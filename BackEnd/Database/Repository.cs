@@ -105,16 +105,16 @@ namespace Calsarix.BackEnd.Database
         public long Count(DetachedCriteria criteria)
         {
             long result;
-            using (ISession sesssion = NHibernateHelper.OpenSession())
+            using (ISession session = NHibernateHelper.OpenSession())
             {
-                result = Convert.ToInt64(criteria.GetExecutableCriteria(sesssion).SetProjection(Projections.RowCountInt64()).UniqueResult());
+                result = Convert.ToInt64(criteria.GetExecutableCriteria(session).SetProjection(Projections.RowCountInt64()).UniqueResult());
             }
             return result;
         }
 
         public bool Exists(DetachedCriteria criteria)
         {
-            return Count(criteria) > 0 ? true : false;
+            return Count(criteria) > 0;
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Calsarix.BackEnd.Services
         IEnumerable<Coordinates> GetLastCoordinates(DateTime lastUpdateTime);
 
         void InitializeService();
-        void InsertCoordinates(float latitutde, float longitude, DateTime time, int elementId);
+        void InsertCoordinates(float latitude, float longitude, DateTime time, int elementId);
         void InsertElement(MapElement element);
         bool IsInitialized { get; }
         void UnloadService();
