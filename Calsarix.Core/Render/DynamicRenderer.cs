@@ -46,11 +46,11 @@ namespace Calsarix.Core.Render
         /// <param name="graphics">Object which draw</param>
         public void Refresh(Graphics graphics)
         {
-            SmoothingMode currentSmotheModen = graphics.SmoothingMode;
+            SmoothingMode currentSmoothingMode = graphics.SmoothingMode;
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
             foreach (var item in Items)
                 item.Value.Draw(graphics, convertToPoint);
-            graphics.SmoothingMode = currentSmotheModen;
+            graphics.SmoothingMode = currentSmoothingMode;
         }
         /// <summary>
         /// Add item to item collection

@@ -24,7 +24,7 @@ namespace Calsarix.Core.Render
         int topLeftX;
         int topLeftY;
         public int tileWidth;
-        public int tileHeigth;
+        public int tileHeight;
 
         Graphics drawingArea;
         Bitmap backBuffer;
@@ -41,13 +41,13 @@ namespace Calsarix.Core.Render
             renderedElements = new HashSet<uint>();
         }
 
-        public void RenderOpen(int topLeftX, int topLeftY, int tileWidth, int tileHeigth, byte zoomLevel)
+        public void RenderOpen(int topLeftX, int topLeftY, int tileWidth, int tileHeight, byte zoomLevel)
         {
             renderedElements.Clear();
             this.topLeftX = topLeftX;
             this.topLeftY = topLeftY;
             this.tileWidth = tileWidth;
-            this.tileHeigth = tileHeigth;
+            this.tileHeight = tileHeight;
             this.zoomLevel = zoomLevel;
             renderLayers.Clear();
         }
@@ -85,7 +85,7 @@ namespace Calsarix.Core.Render
             drawingArea.CompositingQuality = CompositingQuality.HighSpeed;
             drawingArea.PageUnit = GraphicsUnit.Pixel;
         }
-        public void SetHighQuallity()
+        public void SetHighQuality()
         {
             drawingArea.SmoothingMode = SmoothingMode.AntiAlias;
             drawingArea.PixelOffsetMode = PixelOffsetMode.Default;
@@ -106,15 +106,15 @@ namespace Calsarix.Core.Render
         void createBackBuffer()
         {
             if (backBuffer != null) backBuffer.Dispose();
-            backBuffer = new Bitmap(tileWidth, tileHeigth, PixelFormat.Format32bppPArgb);
+            backBuffer = new Bitmap(tileWidth, tileHeight, PixelFormat.Format32bppPArgb);
         }
         void draw()
         {
             using (drawingArea = Graphics.FromImage(backBuffer))
             {
                 renderLayers.Sort(new RenderCollectionComparer());
-                SetHighQuallity();
-                drawBackgroud();
+                SetHighQuality();
+                drawBackground();
                 for (int i = 0; i < renderLayers.Count; i++)
                 {
                     if (renderLayers[i].Style == null)
@@ -232,7 +232,7 @@ namespace Calsarix.Core.Render
                 drawGeometry(new Pen(Brushes.Gray, 0.8f), renderPair.Points, null);
             }
         }
-        private void drawBackgroud()
+        private void drawBackground()
         {
             drawingArea.Clear(StyleHelper.CreateColor("#efefda"));
         }

@@ -97,7 +97,7 @@ namespace Calsarix.Core.Controls
             }
 
             string unitLabel = segmentSizesInMeters[zoomLevel - 1] >= 1000 ? "km" : "m";
-            float unitPosition = leftOffset + (segmentSize * 4) - 8;
+            float unitPosition = leftOffset + (segmentSize * segmentCount) - 8;
             graphics.DrawString(unitLabel, new Font("Arial", 7), Brushes.Black, 
                 unitPosition, labelMapHeight); 
         }

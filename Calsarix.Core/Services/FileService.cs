@@ -34,7 +34,7 @@ namespace Calsarix.Core.Services
             get { return isInitialized; }
         }
         #endregion
-        #region Fielld
+        #region Fields
         IFileFormatHandler parentFormatHandler;
 
         bool isInitialized = false;

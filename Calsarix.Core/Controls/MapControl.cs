@@ -31,7 +31,7 @@ namespace Calsarix.Core.Controls
         private MapMouseButtonChangedEventHandler mapRightMouseButtonDown;
         private MapMouseButtonChangedEventHandler mapRightMouseButtonUp;
 
-        #region KONTENER_KOMPONENTOW
+        #region Imports
         [Import]
         private IStatusBarService statusBarService = null;
         #endregion
@@ -201,17 +201,17 @@ namespace Calsarix.Core.Controls
                 this.startDragingPoint = currentDragingPoint = e.Location;
             }
 
-            var menuHandler = new MapMouseEventArgs(this.CurrentMousePosition);
+            var mouseEventArgs = new MapMouseEventArgs(this.CurrentMousePosition);
 
             if (e.Button == MouseButtons.Left)
             {
                 this.OnMapMouseButtonChanged(
-                        MouseButtons.Left, true, menuHandler);
+                        MouseButtons.Left, true, mouseEventArgs);
             }
             else if (e.Button == MouseButtons.Right)
             {
                 this.OnMapMouseButtonChanged(
-                        MouseButtons.Right, true, menuHandler);
+                        MouseButtons.Right, true, mouseEventArgs);
             }
         }
 
@@ -225,17 +225,17 @@ namespace Calsarix.Core.Controls
                 this.setProjectionArea(e.Location);
             }
 
-            var menuHandler = new MapMouseEventArgs(this.CurrentMousePosition);
+            var mouseEventArgs = new MapMouseEventArgs(this.CurrentMousePosition);
 
             if (e.Button == MouseButtons.Left)
             {
                 this.OnMapMouseButtonChanged(
-                        MouseButtons.Left, false, menuHandler);
+                        MouseButtons.Left, false, mouseEventArgs);
             }
             else if (e.Button == MouseButtons.Right)
             {
                 this.OnMapMouseButtonChanged(
-                        MouseButtons.Right, false, menuHandler);
+                        MouseButtons.Right, false, mouseEventArgs);
             }
         }
 
