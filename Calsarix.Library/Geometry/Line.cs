@@ -156,7 +156,7 @@ namespace Calsarix.Library.Geometry
             if ((p1.X == p2.X && p1.Y == p2.Y) || (line2.X1 == line2.X2 && line2.Y1 == line2.Y2))
                 return false;
             //Shortcut all line at vertical or horizontal parrlllel at all, it does not need to go further
-            else if (doesStartOnHorizontalOrVertiacal(line2))
+            else if (doesStartOnHorizontalOrVertical(line2))
                 return true;
             else if (p1.X == line2.X1 && p1.Y == line2.Y1 || p2.X == line2.X2 && p2.Y == line2.Y2 || p1.X == line2.X2 && p1.Y == line2.Y2 || p2.X == line2.X1 && p2.Y == line2.Y1)
                 return true;
@@ -214,7 +214,7 @@ namespace Calsarix.Library.Geometry
             return false;
         }
 
-        private bool doesStartOnHorizontalOrVertiacal(Line line2)
+        private bool doesStartOnHorizontalOrVertical(Line line2)
         {
             Point p1 = this.StartPoint;
             Point p2 = this.EndPoint;

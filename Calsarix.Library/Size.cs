@@ -2,13 +2,13 @@ namespace Calsarix.Library
 {
   public struct Size
   {
-    private double widht;
+    private double width;
     private double height;
 
-    public double Widht
+    public double Width
     {
-      get { return widht; }
-      set { widht = value; }
+      get { return width; }
+      set { width = value; }
     }
     
     public double Height
@@ -17,9 +17,9 @@ namespace Calsarix.Library
       set { height = value; }
     }
 
-    public Size(double widht, double height)
+    public Size(double width, double height)
     {
-      this.widht = widht;
+      this.width = width;
       this.height = height;
     }
   }

@@ -5,7 +5,6 @@ namespace Calsarix.Library
         public FileFormatException(string message)
             : base(message)
         {
-            return;
         }
     }
 }

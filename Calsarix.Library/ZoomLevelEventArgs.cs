@@ -18,9 +18,9 @@ namespace Calsarix.Library
             private set { previousZoomLevel = value; }
         }
 
-        public ZoomLevelEventArgs(byte currentZoomLeve, byte previousZoomLevel)
+        public ZoomLevelEventArgs(byte currentZoomLevel, byte previousZoomLevel)
         {
-            this.CurrentZoomLevel = currentZoomLeve;
+            this.CurrentZoomLevel = currentZoomLevel;
             this.PreviousZoomLevel = previousZoomLevel;
         }
     }

@@ -29,17 +29,17 @@ namespace Calsarix.Library.Style
       switch (type)
       {
         case SymbolType.Square:
-          return createGeomtry(squareDefinition, center, size);
+          return createGeometry(squareDefinition, center, size);
         case SymbolType.Triangle:
-          return createGeomtry(triangleDefinition, center, size);
+          return createGeometry(triangleDefinition, center, size);
         case SymbolType.Diamond:
-          return createGeomtry(diamondDefinition, center, size);
+          return createGeometry(diamondDefinition, center, size);
         default:
           return null;
       }
     }
 
-    private static System.Drawing.PointF[] createGeomtry(float[] definition, System.Drawing.PointF center, float size)
+    private static System.Drawing.PointF[] createGeometry(float[] definition, System.Drawing.PointF center, float size)
     {
       System.Drawing.PointF[] geometry = new System.Drawing.PointF[definition.Length / 2];
 
