@@ -52,7 +52,7 @@ public class BinaryFile : IDisposable
    // Buffer size for writing to the binary file (50 Mb)
    private const int BufferSize = 52428800;
 
-   private const uint MaxFileSize = 4294967295; // 4 Gb
+   private const uint MaxFileSize = uint.MaxValue; // 4 Gb
 
    private const byte OffsetSize = 4;
 
@@ -212,7 +212,7 @@ public class BinaryFile : IDisposable
 
       uint firstNodeCount = writeNodesDifferences(way);
       // means that some nodes were used to write a big difference
-      checkNodeCountAfterDividingDefferences(way.NodeCount, firstNodeCount, nodeCountOffset);
+      checkNodeCountAfterDividingDifferences(way.NodeCount, firstNodeCount, nodeCountOffset);
 
       writeAttributes(way.Attributes);
 
@@ -253,7 +253,7 @@ public class BinaryFile : IDisposable
 
    // Take number of significant bits of first count value
    // and write them at a specified file position
-   private void checkNodeCountAfterDividingDefferences(uint oldCount, uint newCount, long nodeCountOffset)
+   private void checkNodeCountAfterDividingDifferences(uint oldCount, uint newCount, long nodeCountOffset)
    {
       if (oldCount == newCount)
          return;

@@ -142,7 +142,7 @@ namespace Calsarix.Osm
          // Getting the list of needed tiles
          this.getQuadKeys(out tileKeys, out topLeftTile, out horizontalNumberOfTiles, out verticalNumberOfTiles);
 
-#region redering code
+#region rendering code
          int screenWidth = horizontalNumberOfTiles * TileSize;
          int screenHeight = verticalNumberOfTiles * TileSize;
          renderService.RenderOpen(topLeftTile.X * TileSize, topLeftTile.Y * TileSize, screenWidth, screenHeight);
