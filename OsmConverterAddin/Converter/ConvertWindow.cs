@@ -6,13 +6,13 @@ namespace Calsarix.Osm.Converter
 	public class ConvertWindow : Gtk.Window
 	{
 		private Gtk.VBox vbox1;
-		private Gtk.Label label1;
+		private Gtk.Label statusLabel;
 		private Gtk.VPaned vpaned4;
 		private Gtk.VBox vbox2;
-		private Gtk.Label label3;
+		private Gtk.Label sourceLabel;
 		private Gtk.FileChooserButton sourceFileChooserButton;
-		private Gtk.Label label2;
-		private Gtk.FileChooserButton destinationFileChooserButton1;
+		private Gtk.Label destinationLabel;
+		private Gtk.FileChooserButton destinationFileChooserButton;
 		private Gtk.ProgressBar convertProgressBar;
 		private Gtk.HBox hbox1;
 		private Gtk.Button convertButton;
@@ -31,12 +31,12 @@ namespace Calsarix.Osm.Converter
 			this.vbox1.Name = "vbox1";
 			this.vbox1.Spacing = 6;
 			// Container child vbox1.Gtk.Box+BoxChild
-			this.label1 = new Gtk.Label ();
-			this.label1.Name = "label1";
-			this.label1.Xalign = 0F;
-			this.label1.LabelProp = Mono.Unix.Catalog.GetString ("label1");
-			this.vbox1.Add (this.label1);
-			Gtk.Box.BoxChild w1 = ((Gtk.Box.BoxChild)(this.vbox1 [this.label1]));
+			this.statusLabel = new Gtk.Label ();
+			this.statusLabel.Name = "statusLabel";
+			this.statusLabel.Xalign = 0F;
+			this.statusLabel.LabelProp = Mono.Unix.Catalog.GetString ("label1");
+			this.vbox1.Add (this.statusLabel);
+			Gtk.Box.BoxChild w1 = ((Gtk.Box.BoxChild)(this.vbox1 [this.statusLabel]));
 			w1.Position = 0;
 			w1.Expand = false;
 			w1.Fill = false;
@@ -50,12 +50,12 @@ namespace Calsarix.Osm.Converter
 			this.vbox2.Name = "vbox2";
 			this.vbox2.Spacing = 6;
 			// Container child vbox2.Gtk.Box+BoxChild
-			this.label3 = new Gtk.Label ();
-			this.label3.Name = "label3";
-			this.label3.Xalign = 0F;
-			this.label3.LabelProp = Mono.Unix.Catalog.GetString ("label3");
-			this.vbox2.Add (this.label3);
-			Gtk.Box.BoxChild w2 = ((Gtk.Box.BoxChild)(this.vbox2 [this.label3]));
+			this.sourceLabel = new Gtk.Label ();
+			this.sourceLabel.Name = "sourceLabel";
+			this.sourceLabel.Xalign = 0F;
+			this.sourceLabel.LabelProp = Mono.Unix.Catalog.GetString ("label3");
+			this.vbox2.Add (this.sourceLabel);
+			Gtk.Box.BoxChild w2 = ((Gtk.Box.BoxChild)(this.vbox2 [this.sourceLabel]));
 			w2.Position = 0;
 			w2.Expand = false;
 			w2.Fill = false;
@@ -72,20 +72,20 @@ namespace Calsarix.Osm.Converter
 			Gtk.Box.BoxChild w5 = ((Gtk.Box.BoxChild)(this.vbox1 [this.vpaned4]));
 			w5.Position = 1;
 			// Container child vbox1.Gtk.Box+BoxChild
-			this.label2 = new Gtk.Label ();
-			this.label2.Name = "label2";
-			this.label2.Xalign = 0F;
-			this.label2.LabelProp = Mono.Unix.Catalog.GetString ("label1");
-			this.vbox1.Add (this.label2);
-			Gtk.Box.BoxChild w6 = ((Gtk.Box.BoxChild)(this.vbox1 [this.label2]));
+			this.destinationLabel = new Gtk.Label ();
+			this.destinationLabel.Name = "destinationLabel";
+			this.destinationLabel.Xalign = 0F;
+			this.destinationLabel.LabelProp = Mono.Unix.Catalog.GetString ("label1");
+			this.vbox1.Add (this.destinationLabel);
+			Gtk.Box.BoxChild w6 = ((Gtk.Box.BoxChild)(this.vbox1 [this.destinationLabel]));
 			w6.Position = 2;
 			w6.Expand = false;
 			w6.Fill = false;
 			// Container child vbox1.Gtk.Box+BoxChild
-			this.destinationFileChooserButton1 = new Gtk.FileChooserButton (Mono.Unix.Catalog.GetString ("Select A File"), Gtk.FileChooserAction.Open);
-			this.destinationFileChooserButton1.Name = "destinationFileChooserButton1";
-			this.vbox1.Add (this.destinationFileChooserButton1);
-			Gtk.Box.BoxChild w7 = ((Gtk.Box.BoxChild)(this.vbox1 [this.destinationFileChooserButton1]));
+			this.destinationFileChooserButton = new Gtk.FileChooserButton (Mono.Unix.Catalog.GetString ("Select A File"), Gtk.FileChooserAction.Open);
+			this.destinationFileChooserButton.Name = "destinationFileChooserButton";
+			this.vbox1.Add (this.destinationFileChooserButton);
+			Gtk.Box.BoxChild w7 = ((Gtk.Box.BoxChild)(this.vbox1 [this.destinationFileChooserButton]));
 			w7.Position = 3;
 			w7.Expand = false;
 			w7.Fill = false;
@@ -154,12 +154,12 @@ namespace Calsarix.Osm.Converter
 		{
 			this.converter = new Converter ();
 			try {
-				this.converter.Initialize (this.sourceFileChooserButton.Filename, this.destinationFileChooserButton1.Filename);
+				this.converter.Initialize (this.sourceFileChooserButton.Filename, this.destinationFileChooserButton.Filename);
 			} catch (System.IO.FileNotFoundException ex) {
-				this.label1.LabelProp = ex.Message;
+				this.statusLabel.LabelProp = ex.Message;
 				return;
 			}
-			this.label1.LabelProp = Mono.Unix.Catalog.GetString ("Converting...");
+			this.statusLabel.LabelProp = Mono.Unix.Catalog.GetString ("Converting...");
 			this.convertProgressBar.Fraction = 0;
 			this.converter.ConvertToBinary (
 				percent => Gtk.Application.Invoke ((s, a) => this.convertProgressBar.Fraction = Math.Min (1, percent / 100)),
@@ -170,7 +170,7 @@ namespace Calsarix.Osm.Converter
 		{
 			if (!cancelled)
 				this.convertProgressBar.Fraction = 1;
-			this.label1.LabelProp = Mono.Unix.Catalog.GetString (cancelled ? "Conversion cancelled." : "Conversion finished.");
+			this.statusLabel.LabelProp = Mono.Unix.Catalog.GetString (cancelled ? "Conversion cancelled." : "Conversion finished.");
 		}
 
 		private void cancelButton_Clicked (object sender, EventArgs e)
