@@ -176,7 +176,7 @@ namespace Calsarix.Osm.Converter
 		private void cancelButton_Clicked (object sender, EventArgs e)
 		{
 			if (this.converter != null && this.converter.IsInProgress)
-				this.converter.CancelConver ();
+				this.converter.CancelConversion ();
 		}
 	}
 }

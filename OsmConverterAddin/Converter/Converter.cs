@@ -9,7 +9,7 @@ namespace Calsarix.Osm.Converter
 {
     public class Converter
     {
-        private const string TempSufix = "temp";
+        private const string TempSuffix = "temp";
         public const byte MajorVersion = 0x00;
         public const byte MinorVersion = 0x01;
         #region private attributes
@@ -44,7 +44,7 @@ namespace Calsarix.Osm.Converter
             if (!File.Exists(osmFilePath))
                 throw new FileNotFoundException(string.Format("Source file {0} not found", osmFilePath));
             this.binaryFilePath = binaryFilePath;
-            this.tempFilePath = string.Format("{0}.{1}", binaryFilePath, TempSufix);
+            this.tempFilePath = string.Format("{0}.{1}", binaryFilePath, TempSuffix);
             xmlParser = new OsmXmlParser(osmFilePath);
             index = new Dictionary<long, List<uint>>();
         }
@@ -53,23 +53,23 @@ namespace Calsarix.Osm.Converter
         {
             xmlParser = null;
         }
-        /// <param name="reportComplet">True if process was canceled or failed</param>
-        public void ConvertToBinary(Action<double> reportProgress, Action<bool> reportComplet)
+        /// <param name="reportCompleted">True if process was canceled or failed</param>
+        public void ConvertToBinary(Action<double> reportProgress, Action<bool> reportCompleted)
         {
             backgroundWorker = new BackgroundWorker() { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
             backgroundWorker.ProgressChanged += (object sender, ProgressChangedEventArgs e) => { reportProgress(e.ProgressPercentage); };
-            backgroundWorker.RunWorkerCompleted += (object sender, RunWorkerCompletedEventArgs e) => { reportComplet(e.Cancelled || e.Error != null); };
-            backgroundWorker.DoWork += convertToBinnary;
+            backgroundWorker.RunWorkerCompleted += (object sender, RunWorkerCompletedEventArgs e) => { reportCompleted(e.Cancelled || e.Error != null); };
+            backgroundWorker.DoWork += convertToBinary;
             backgroundWorker.RunWorkerAsync();
         }
 
-        public void CancelConver()
+        public void CancelConversion()
         {
             backgroundWorker.CancelAsync();
         }
 
         //Conver to binnary
-        private void convertToBinnary(object sender, DoWorkEventArgs e)
+        private void convertToBinary(object sender, DoWorkEventArgs e)
         {
             backgroundWorker.ReportProgress(++percentageConverted);
             float minLon, minLat, maxLon, maxLat;
@@ -150,10 +150,10 @@ namespace Calsarix.Osm.Converter
         private void insertToIndex(OsmWay way, uint offset)
         {
             usedQuadKeys.Clear();
-            for (byte zoomLevel = way.GetMinZoomLevel(); zoomLevel <= 18; ++zoomLevel)
+            for (byte zoomLevel = way.GetMinZoomLevel(); zoomLevel <= OsmExtension.MaxZoomLevel; ++zoomLevel)
             {
                 isCurrentWayArea = way.Nodes[0] == way.Nodes[way.Nodes.Count - 1];
-                Polygon wayPolygon = new Polygon(way.Nodes.Select(n => Wgs84ToPoint(n, zoomLevel)).ToArray());
+                Polygon wayPolygon = new Polygon(way.Nodes.Select(n => wgs84ToPoint(n, zoomLevel)).ToArray());
                 switch (determineAreaSize(wayPolygon, zoomLevel, offset))
                 {
                     case AreaSize.Small:
@@ -180,7 +180,7 @@ namespace Calsarix.Osm.Converter
         private void insertToIndex(OsmNode node, uint offset)
         {
             usedQuadKeys.Clear();
-            for (byte zoomLevel = node.GetMinZoomLevel(); zoomLevel <= 18; ++zoomLevel)
+            for (byte zoomLevel = node.GetMinZoomLevel(); zoomLevel <= OsmExtension.MaxZoomLevel; ++zoomLevel)
             {
                 long quadKey = TileSystem.ConvertToQuadKey(node.Coordinates, zoomLevel);
                 insertToIndex(quadKey, offset);
@@ -208,17 +208,17 @@ namespace Calsarix.Osm.Converter
         private void fillArea(byte zoomLevel, uint offset)
         {
             int minMapTileX = borderTiles.Select(s => s.X).Min();
-            int minMapTiley = borderTiles.Select(s => s.Y).Min();
+            int minMapTileY = borderTiles.Select(s => s.Y).Min();
             int maxMapTileX = borderTiles.Select(s => s.X).Max();
-            int maxMapTiley = borderTiles.Select(s => s.Y).Max();
+            int maxMapTileY = borderTiles.Select(s => s.Y).Max();
             int tileMapRectWidth = maxMapTileX - minMapTileX + 1;
-            int tileMapRectHeight = maxMapTiley - minMapTiley + 1;
+            int tileMapRectHeight = maxMapTileY - minMapTileY + 1;
             bool[,] tileMatrix = new bool[tileMapRectWidth, tileMapRectHeight];
             int i = 0;
             while (i < borderTiles.Count)
             {
                 int indexX = borderTiles[i].X - minMapTileX;
-                int indexY = borderTiles[i].Y - minMapTiley;
+                int indexY = borderTiles[i].Y - minMapTileY;
                 tileMatrix[indexX, indexY] = true;
                 i++;
             }
@@ -278,7 +278,7 @@ namespace Calsarix.Osm.Converter
 
                     isSurrounded = false;
                     tileMatrix[x, y] = true;
-                    long quadKey = TileSystem.ConvertToQuadKey(new MapTile(x + minMapTileX, y + minMapTiley, zoomLevel));
+                    long quadKey = TileSystem.ConvertToQuadKey(new MapTile(x + minMapTileX, y + minMapTileY, zoomLevel));
                     insertToIndex(quadKey, offset);
                 }
             }
@@ -286,13 +286,13 @@ namespace Calsarix.Osm.Converter
 
         private AreaSize determineAreaSize(Polygon wayPolygon, byte zoomLevel, uint offset)
         {
-            Rect areaBonds = wayPolygon.Bounds;
-            MapTile boundsTile = TileSystem.ScreenPointToTile(areaBonds.Left, areaBonds.Top);
-            int numberOfTilesForX = (int)Math.Ceiling(areaBonds.Width / 256); 
-            int numberOfTilesForY = (int)Math.Ceiling(areaBonds.Height / 256);
-            if (boundsTile.X * 256 + numberOfTilesForX * 256 - areaBonds.Left < areaBonds.Width)
+            Rect areaBounds = wayPolygon.Bounds;
+            MapTile boundsTile = TileSystem.ScreenPointToTile(areaBounds.Left, areaBounds.Top);
+            int numberOfTilesForX = (int)Math.Ceiling(areaBounds.Width / 256); 
+            int numberOfTilesForY = (int)Math.Ceiling(areaBounds.Height / 256);
+            if (boundsTile.X * 256 + numberOfTilesForX * 256 - areaBounds.Left < areaBounds.Width)
                 numberOfTilesForX++;
-            if (boundsTile.Y * 256 + numberOfTilesForY * 256 - areaBonds.Top < areaBonds.Height)
+            if (boundsTile.Y * 256 + numberOfTilesForY * 256 - areaBounds.Top < areaBounds.Height)
                 numberOfTilesForY++;
 
             if (numberOfTilesForX == 1 && numberOfTilesForY == 1 ||
@@ -366,7 +366,7 @@ namespace Calsarix.Osm.Converter
             }
         }
 
-        private Point Wgs84ToPoint(Wgs84 coordinates, byte zoomLevel)
+        private Point wgs84ToPoint(Wgs84 coordinates, byte zoomLevel)
         {
             Point pixel = TileSystem.Wgs84ToScreenPoint(coordinates, zoomLevel);
             return new Point(pixel.X, pixel.Y);
