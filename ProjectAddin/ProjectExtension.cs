@@ -1,6 +1,5 @@
 using Calsarix.BackendConnection.Services;
 using Calsarix.Contracts;
-using Calsarix.Library.Style;
 using System;
 using System.ComponentModel.Composition;
 
@@ -49,18 +48,6 @@ namespace Calsarix.Project
                 if (!project.RegistredObjects.TryGetValue(location.Element.Id, out mapObject))
                     continue;
                 mapObject.Position = location.Wgs84;
-
-                StyleSheet style = new StyleSheet()
-                {
-                    SymbolTemplate = new SymbolTemplate()
-                    {
-                        BackgroundColor = StyleHelper.CreateBrush("#FFFFFF"),
-                        Color = StyleHelper.CreateBrush("#0000FF"),
-                        Size = 8,
-                        Type = SymbolType.Circle
-                    },
-                    Target = Library.Style.MapElement.Person
-                };
 
                 renderService.RenderDynamicObject(mapObject);
             }
