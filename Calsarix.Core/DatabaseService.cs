@@ -53,12 +53,12 @@ namespace Calsarix.Core
             if (this.databaseManager.IsRecentFileExists(file.FileName))
             {
                 if (file.LastZoomLevel > 0 && file.LastCoordinates.Latitude != 0)
-                    this.databaseManager.UpdateRecentFiles(file.FileName, file.LastCoordinates.Latitude, file.LastCoordinates.Longtitude, file.LastZoomLevel);
+                    this.databaseManager.UpdateRecentFiles(file.FileName, file.LastCoordinates.Latitude, file.LastCoordinates.Longitude, file.LastZoomLevel);
                 else
                     this.databaseManager.UpdateRecentFiles(file.FileName);
             }
             else
-                this.databaseManager.InsertRecentFiles(file.FileName, file.Format, file.LastCoordinates.Latitude, file.LastCoordinates.Longtitude, file.LastZoomLevel);
+                this.databaseManager.InsertRecentFiles(file.FileName, file.Format, file.LastCoordinates.Latitude, file.LastCoordinates.Longitude, file.LastZoomLevel);
         }
 
         public string GetOption(string key)

@@ -171,7 +171,7 @@ public class BinaryFile : IDisposable
       // temporary value, will write real one after processing everything else
       binaryWriter.Write((int)0);
       binaryWriter.Write(node.Id);
-      binaryWriter.Write(getIntCoordinates(node.Coordinates.Longtitude));
+      binaryWriter.Write(getIntCoordinates(node.Coordinates.Longitude));
       binaryWriter.Write(getIntCoordinates(node.Coordinates.Latitude));
       writeAttributes(node.Attributes);
 
@@ -207,7 +207,7 @@ public class BinaryFile : IDisposable
       long nodeCountOffset = fileStream.Position;
       // HARDCODE: starting node shouldn't have minZoomLevel set
       binaryWriter.Write(way.NodeCount);
-      binaryWriter.Write(this.getIntCoordinates(way.Nodes[0].Longtitude));
+      binaryWriter.Write(this.getIntCoordinates(way.Nodes[0].Longitude));
       binaryWriter.Write(this.getIntCoordinates(way.Nodes[0].Latitude));
 
       uint firstNodeCount = writeNodesDifferences(way);
@@ -277,7 +277,7 @@ public class BinaryFile : IDisposable
       int nodeCount = 1;// starting node wasn't counted in loop
       for(int iterator = 1; iterator < way.Nodes.Count; iterator++)
       {
-         int lonDifference = getIntDifference(way.Nodes[iterator - 1].Longtitude, way.Nodes[iterator].Longtitude);
+         int lonDifference = getIntDifference(way.Nodes[iterator - 1].Longitude, way.Nodes[iterator].Longitude);
          int latDifference = getIntDifference(way.Nodes[iterator - 1].Latitude, way.Nodes[iterator].Latitude);
 
          // check if this difference is not fit well in 2 bytes
@@ -474,11 +474,11 @@ public class BinaryFile : IDisposable
 
       node.Id = BitConverter.ToUInt32(nodeBuffer, bufferIndex);
       bufferIndex += 4;
-      float longtitude = this.getWgs84Coordinates(BitConverter.ToInt32(nodeBuffer, bufferIndex));
+      float longitude = this.getWgs84Coordinates(BitConverter.ToInt32(nodeBuffer, bufferIndex));
       bufferIndex += 4;
       float latitude = this.getWgs84Coordinates(BitConverter.ToInt32(nodeBuffer, bufferIndex));
       bufferIndex += 4;
-      node.Coordinates = new Wgs84(longtitude, latitude);
+      node.Coordinates = new Wgs84(longitude, latitude);
       node.Attributes = readAttributes(nodeBuffer, ref bufferIndex);
       return node;
    }
@@ -512,24 +512,24 @@ public class BinaryFile : IDisposable
 
       for(int nodeCount = 0; nodeCount < way.Nodes.Capacity; nodeCount++)
       {
-         float longtitude, latitude;
+         float longitude, latitude;
 
          // first node is written as it is
          if (nodeCount == 0) {
-            longtitude = this.getWgs84Coordinates(BitConverter.ToInt32(wayBuffer, bufferIndex));
+            longitude = this.getWgs84Coordinates(BitConverter.ToInt32(wayBuffer, bufferIndex));
             bufferIndex += 4;
             latitude = this.getWgs84Coordinates(BitConverter.ToInt32(wayBuffer, bufferIndex));
             bufferIndex += 4;
          } else
          {
             // next nodes are differences between previous and current
-            longtitude = this.getWgs84FromDifference(way.Nodes[nodeCount-1].Longtitude, BitConverter.ToInt16(wayBuffer, bufferIndex));
+            longitude = this.getWgs84FromDifference(way.Nodes[nodeCount-1].Longitude, BitConverter.ToInt16(wayBuffer, bufferIndex));
             bufferIndex += 2;
             latitude = this.getWgs84FromDifference(way.Nodes[nodeCount-1].Latitude, BitConverter.ToInt16(wayBuffer, bufferIndex));
             bufferIndex += 2;
          }
 
-         way.Nodes.Add(new Wgs84(longtitude, latitude));
+         way.Nodes.Add(new Wgs84(longitude, latitude));
       }
    }
 
@@ -607,7 +607,7 @@ public class BinaryFile : IDisposable
          return buffer;
    }
 
-   // convertes int based latitude or longtitude value into WGS84 representation
+   // convertes int based latitude or longitude value into WGS84 representation
    private float getWgs84FromDifference(float previousCoordinates, short difference)
    {
       // actual difference
@@ -629,8 +629,8 @@ public class BinaryFile : IDisposable
 
    private int getIntCoordinates(double coordinates)
    {
-      int longtitude = (int)(coordinates * CoordinatesIntOffset);
-      return longtitude;
+      int longitude = (int)(coordinates * CoordinatesIntOffset);
+      return longitude;
    }
    #region yes-yes-yes!!
 #region IDisposable Members

@@ -57,7 +57,7 @@ namespace Calsarix.Tests
                 OsmWay road = block.Ways.Single(w => w.Id == 100);
                 Assert.Equal(new[] { "highway=primary", "name=Main Road" }, road.Attributes.Select(a => a.ToString()));
                 Assert.Equal(3, road.Nodes.Count);
-                Assert.Equal(14.4250f, road.Nodes[1].Longtitude, 4);
+                Assert.Equal(14.4250f, road.Nodes[1].Longitude, 4);
                 Assert.Equal(50.0980f, road.Nodes[2].Latitude, 4);
 
                 OsmNode town = blocks.SelectMany(b => b.Nodes).First(n => n.Id == 1);

@@ -63,7 +63,7 @@ namespace Calsarix.Tests
             mouse(map, "OnMouseDown", MouseButtons.Left, 100, 100);
             mouse(map, "OnMouseMove", MouseButtons.Left, 160, 140);
             mouse(map, "OnMouseUp", MouseButtons.Left, 160, 140);
-            Assert.True(map.MapCenter.Longtitude < centre.Longtitude && map.MapCenter.Latitude > centre.Latitude);
+            Assert.True(map.MapCenter.Longitude < centre.Longitude && map.MapCenter.Latitude > centre.Latitude);
 
             sideMenu[1].PerformClick();
             Assert.True(mainWindow.IsFullScreen);

@@ -41,7 +41,7 @@ namespace Calsarix.Tests
             var prague = new Wgs84(14.42f, 50.08f);
             Point point = TileSystem.Wgs84ToScreenPoint(prague, 12);
             Wgs84 back = TileSystem.ScreenPointToWGS84(point.X, point.Y, 12);
-            Assert.Equal(prague.Longtitude, back.Longtitude, 2);
+            Assert.Equal(prague.Longitude, back.Longitude, 2);
             Assert.Equal(prague.Latitude, back.Latitude, 2);
 
             var tile = new MapTile(3, 5, 3);

@@ -365,7 +365,7 @@ namespace Calsarix.Core.Controls
             this.CurrentMousePosition = this.convertToWgs84(mousePosition);
             this.statusBarItem.Text =
                 string.Format("Lon: {0:0.00000}; Lat: {1:0.00000}",
-                this.CurrentMousePosition.Longtitude,
+                this.CurrentMousePosition.Longitude,
                 this.CurrentMousePosition.Latitude);
         }
 

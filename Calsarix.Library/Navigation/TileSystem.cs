@@ -81,7 +81,7 @@ namespace Calsarix.Library.Navigation
         public static Point Wgs84ToScreenPoint(Wgs84 coordinates, int levelOfDetail)
         {
             double latitude = clip(coordinates.Latitude, MinLatitude, MaxLatitude);
-            double longitude = clip(coordinates.Longtitude, MinLongitude, MaxLongitude);
+            double longitude = clip(coordinates.Longitude, MinLongitude, MaxLongitude);
 
             double y = Math.Sin(latitude * Math.PI / MaxLongitude);
             double x = (longitude + MaxLongitude) / 360;
@@ -112,9 +112,9 @@ namespace Calsarix.Library.Navigation
             double y = 0.5 - (clip(pixelY, 0, mapSize - 1) / mapSize);
 
             double latitude = 90 - 360 * Math.Atan(Math.Exp(-y * 2 * Math.PI)) / Math.PI;
-            double longtitude = 360 * x;
+            double longitude = 360 * x;
 
-            return new Wgs84((float)longtitude, (float)latitude);
+            return new Wgs84((float)longitude, (float)latitude);
         }
 
         public static MapTile ScreenPointToTile(Point point)

@@ -4,11 +4,11 @@ namespace Calsarix.Library.Navigation
 {
     public struct Wgs84
     {
-        private float longtitude;
-        public float Longtitude
+        private float longitude;
+        public float Longitude
         {
-            get { return longtitude; }
-            set { longtitude = value; }
+            get { return longitude; }
+            set { longitude = value; }
         }
         private float latitude;
         public float Latitude
@@ -17,22 +17,22 @@ namespace Calsarix.Library.Navigation
             set { latitude = value; }
         }
 
-        public Wgs84(float longtitude, float latitude)
+        public Wgs84(float longitude, float latitude)
         {
-            this.longtitude = longtitude;
+            this.longitude = longitude;
             this.latitude = latitude;
         }
 
         public override string ToString()
         {
-            return string.Format("Lat: {1:0.00000}; Lon: {0:0.00000}", this.longtitude, this.latitude);
+            return string.Format("Lat: {1:0.00000}; Lon: {0:0.00000}", this.longitude, this.latitude);
         }
         /// <summary>
-        /// Both longtitude and latitude
+        /// Both longitude and latitude
         /// </summary>
         public static bool operator == (Wgs84 x, Wgs84 y)
         {
-            return x.Longtitude == y.Longtitude && x.Latitude == y.Latitude;
+            return x.Longitude == y.Longitude && x.Latitude == y.Latitude;
         }
 
         public static bool operator != (Wgs84 x, Wgs84 y)
@@ -48,18 +48,18 @@ namespace Calsarix.Library.Navigation
         public override int GetHashCode()
         {
             //Convert to Int to get rid of repeat integer parts, then multiple until integer part appear
-            return (int)(Latitude * Longtitude * 1000000);
+            return (int)(Latitude * Longitude * 1000000);
         }
         /// <summary>
-        /// At least longtitude and latitude, when on location is greater than other y, it also means that outside of the bound of ohter y if ALL(!) parameters are greater than y
+        /// At least longitude and latitude, when on location is greater than other y, it also means that outside of the bound of ohter y if ALL(!) parameters are greater than y
         /// </summary>
         public static bool operator > (Wgs84 x, Wgs84 y)
         {
-            return x.Longtitude > y.Longtitude && x.Latitude > y.Latitude;
+            return x.Longitude > y.Longitude && x.Latitude > y.Latitude;
         }
         public static bool operator < (Wgs84 x, Wgs84 y)
         {
-            return x.Longtitude < y.Longtitude && x.Latitude < y.Latitude;
+            return x.Longitude < y.Longitude && x.Latitude < y.Latitude;
         }
 
         public static bool operator <=(Wgs84 x, Wgs84 y)

@@ -34,9 +34,9 @@ namespace Calsarix.Osm.Converter
         /// <summary>
         /// Return boundaires of map. If OSM has not bonds tag, they's calculate during reading nodes
         /// </summary>
-        /// <param name="minLon">output left longtitude</param>
+        /// <param name="minLon">output left longitude</param>
         /// <param name="minLat">output bottom latitude</param>
-        /// <param name="maxLon">output right longtitude</param>
+        /// <param name="maxLon">output right longitude</param>
         /// <param name="maxLat">output top latitude</param>
         public void GetBoundary(out float minLon, out float minLat, out float maxLon, out float maxLat)
         {
@@ -169,10 +169,10 @@ namespace Calsarix.Osm.Converter
 
         private void checkNodeForBounds(OsmNode node)
         {
-            if (node.Coordinates.Longtitude > this.maxLon)
-                maxLon = node.Coordinates.Longtitude;
-            if (node.Coordinates.Longtitude < this.minLon)
-                minLon = node.Coordinates.Longtitude;
+            if (node.Coordinates.Longitude > this.maxLon)
+                maxLon = node.Coordinates.Longitude;
+            if (node.Coordinates.Longitude < this.minLon)
+                minLon = node.Coordinates.Longitude;
 
             if (node.Coordinates.Latitude > this.maxLat)
                 maxLat = node.Coordinates.Latitude;
