@@ -52,8 +52,7 @@ namespace Calsarix.Library.Style
 
     public static int ColorToInt(string color)
     {
-      int result = System.Convert.ToInt32(color.Substring(1), 16);
-      return result;
+      return System.Convert.ToInt32(color.Substring(1), 16);
     }
 
     public static MapElement GetTarget(string target)
@@ -84,9 +83,7 @@ namespace Calsarix.Library.Style
 
       var dashes = dashesString.Split(',');
 
-      var dashesArray = dashes.Select(d => float.Parse(d, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-
-      return dashesArray;
+      return dashes.Select(d => float.Parse(d, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
     }
 
     static public double GetWidth(ZoomFactor[] zoomFactor, byte zoomLevel)

@@ -62,7 +62,7 @@ namespace Calsarix.Library.Style
       {
         MinZoom = (byte)(int) symbol.Attribute("minZoom"),
         Color = StyleHelper.CreateBrush((string)symbol.Attribute("color")),
-        Size = (float)(float)symbol.Attribute("size"),
+        Size = (float)symbol.Attribute("size"),
         Type = StyleHelper.GetSymbolType((string)symbol.Attribute("type")),
         BackgroundColor = StyleHelper.CreateBrush((string)symbol.Attribute("backgroundColor")),
         ZIndex = StyleHelper.ConvertToSByte((string)symbol.Attribute("zIndex"))
@@ -74,7 +74,7 @@ namespace Calsarix.Library.Style
       if (text == null)
         return null;
 
-      var result =  new TextTemplate
+      return new TextTemplate
       {
         MinZoom = (byte)(int)text.Attribute("minZoom"),
         Color = StyleHelper.CreateBrush((string)text.Attribute("color")),
@@ -85,8 +85,6 @@ namespace Calsarix.Library.Style
         OutlineWidth = (byte)(int)text.Attribute("outlineWidth"),
         ZIndex = StyleHelper.ConvertToSByte((string)text.Attribute("zIndex"))
       };
-
-      return result;
     }
 
     private static PolylineTemplate createPolylineTemplate(XElement polyline)
