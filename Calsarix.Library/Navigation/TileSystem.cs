@@ -89,10 +89,8 @@ namespace Calsarix.Library.Navigation
             //mapSize contains maximum pixels of the considered level of detail
             uint mapSize = GetMapSize(levelOfDetail);
 
-            Point result;
             //X and Lat are values between 0 and 1
-            result = new Point(clip(x * mapSize + 0.5, 0, mapSize - 1), clip(lat * mapSize + 0.5, 0, mapSize - 1));
-            return result;
+            return new Point(clip(x * mapSize + 0.5, 0, mapSize - 1), clip(lat * mapSize + 0.5, 0, mapSize - 1));
         }
 
         /// <summary>
