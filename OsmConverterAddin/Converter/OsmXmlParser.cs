@@ -126,8 +126,7 @@ namespace Calsarix.Osm.Converter
         {
             if (nodes == null)
                 readNodes();
-            var list = nodes.Where(n => n.Value.Attributes.Any()).Select(n => n.Value).ToList();
-            return list;
+            return nodes.Where(n => n.Value.Attributes.Any()).Select(n => n.Value).ToList();
         }
 
         /// <summary>
