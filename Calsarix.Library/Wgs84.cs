@@ -78,7 +78,7 @@ namespace Calsarix.Library
         /// <returns>x == object</returns>
         public override bool Equals(object o)
         {
-            return this == (Wgs84)o;
+            return o is Wgs84 && this == (Wgs84)o;
         }
 
         /// <summary>

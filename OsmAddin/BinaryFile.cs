@@ -92,7 +92,10 @@ public class BinaryFile : IDisposable
       case FileAccess.Read:
          this.fileStream = File.Open(filePath, FileMode.Open, fileAccess, FileShare.Read);
          if (this.fileStream.Length > MaxFileSize)
+         {
+            this.fileStream.Close();
             throw new FileLoadException("File is too large for reading");
+         }
          this.binaryReader = new BinaryReader(this.fileStream);
          this.readHeader();
          break;
@@ -105,7 +108,10 @@ public class BinaryFile : IDisposable
       case FileAccess.ReadWrite:
          this.fileStream = File.Open(filePath, FileMode.OpenOrCreate, fileAccess, FileShare.Read);
          if (this.fileStream.Length > MaxFileSize)
+         {
+            this.fileStream.Close();
             throw new FileLoadException("File is too large for reading");
+         }
          this.binaryReader = new BinaryReader(this.fileStream);
          this.binaryWriter = new BinaryWriter(this.fileStream);
          // a file that was just created has no header yet
@@ -576,7 +582,10 @@ public class BinaryFile : IDisposable
       string osmbVersion = string.Format("{0}.{1}", binaryReader.ReadByte(), binaryReader.ReadByte());
       this.Header.OsmbVersion = float.Parse(osmbVersion, NumberFormatInfo.InvariantInfo);
       if (this.Header.OsmbVersion >= 1 || this.Header.OsmbVersion < 0)
+      {
+         this.fileStream.Close();
          throw (new FileFormatException("Version of binary format is not correct. Please update your map."));
+      }
       this.Header.MinLatitude = this.binaryReader.ReadInt32() / CoordinatesIntOffset;
       this.Header.MinLongitude = this.binaryReader.ReadInt32() / CoordinatesIntOffset;
       this.Header.MaxLatitude = this.binaryReader.ReadInt32() / CoordinatesIntOffset;

@@ -26,7 +26,7 @@ namespace Calsarix.Osm
       /// <summary>
       /// Version of OSM primitive (always 0 in binary file)
       /// </summary>
-      public byte Version { get; set; }
+      public int Version { get; set; }
 
       /// <summary>
       /// Returns the smallest zoom from all the exsisting attributes

@@ -51,7 +51,7 @@ namespace Calsarix.Library.Geometry
 
     public override bool Equals(object o)
     {
-      return this == (Point)o;
+      return o is Point && this == (Point)o;
     }
 
     public override int GetHashCode()

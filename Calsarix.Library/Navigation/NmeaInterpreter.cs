@@ -58,7 +58,7 @@ namespace Calsarix.Library.Navigation
 
         int milliseconds = 0;
         if (words[1].Length > 7)
-          milliseconds = int.Parse(words[1].Substring(7));
+          milliseconds = int.Parse(words[1].Substring(7).PadRight(3, '0'));
 
         DateTime currentTime = DateTime.Now.ToUniversalTime();
         time = new DateTime(currentTime.Year, currentTime.Month, currentTime.Day, hour, minute, second, milliseconds);

@@ -152,6 +152,8 @@ namespace Calsarix.Osm.Converter
 
 		private void convertButton_Clicked (object sender, EventArgs e)
 		{
+			if (this.converter != null && this.converter.IsInProgress)
+				return;
 			this.converter = new Converter ();
 			try {
 				this.converter.Initialize (this.sourceFileChooserButton.Filename, this.destinationFileChooserButton.Filename);

@@ -56,6 +56,7 @@ namespace Calsarix.Osm.Converter
         /// <param name="reportCompleted">True if process was canceled or failed</param>
         public void ConvertToBinary(Action<double> reportProgress, Action<bool> reportCompleted)
         {
+            percentageConverted = 0;
             backgroundWorker = new BackgroundWorker() { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
             backgroundWorker.ProgressChanged += (object sender, ProgressChangedEventArgs e) => { reportProgress(e.ProgressPercentage); };
             backgroundWorker.RunWorkerCompleted += (object sender, RunWorkerCompletedEventArgs e) => { reportCompleted(e.Cancelled || e.Error != null); };
@@ -324,7 +325,7 @@ namespace Calsarix.Osm.Converter
             tile.LevelOfDetail = zoomLevel;
             while (tile.X != destinationTile.X || tile.Y != destinationTile.Y)
             {
-                if (tile.X <= 0 || tile.Y <= 0)
+                if (tile.X < 0 || tile.Y < 0)
                     throw new IndexOutOfRangeException("Tile index is less then zero");
                 insertToIndex(TileSystem.ConvertToQuadKey(tile), offset);
                 double pageVerticalLine = tile.X * 256 + moveX * 256;

@@ -88,7 +88,7 @@ namespace Calsarix.Osm.Converter
                     var way = new OsmWay()
                               {
                                   Id = (UInt32)item.Attribute("id"),
-                                  Version = (byte)version,
+                                  Version = version,
                                   Nodes = item.Descendants("nd").Select(n => (UInt32)n.Attribute("ref"))
                                   .Where(ni => nodes.ContainsKey(ni)) // an extract may lack nodes of its ways
                                   .Select(ni => nodes[ni].Coordinates).ToList(),
@@ -195,7 +195,7 @@ namespace Calsarix.Osm.Converter
                               .Where(e => !bannedTags.Any(t => t == e.e.attributeKey)
                                   && e.byteAttribute.Key > 0)
                               .Select(e => e.byteAttribute).ToList(),
-                                    Version = (byte) version
+                                    Version = version
                                 };
 
             return node;

@@ -455,7 +455,7 @@ namespace Calsarix.Osm.Converter
             //Place the tiles along the line
             while (tile.X != endTile.X || tile.Y != endTile.Y)
             {
-                if (tile.X <= 0 || tile.Y <= 0)
+                if (tile.X < 0 || tile.Y < 0)
                     throw new IndexOutOfRangeException("Tile index is less then zero");
 
                 insertToIndex(GeograficSystem.ConvertToQuadKey(tile), offset);
