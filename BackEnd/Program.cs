@@ -42,7 +42,8 @@ namespace Calsarix.BackEnd
 
         public void Close()
         {
-            ExtensionManager.UnloadExtensions();
+            if (ExtensionManager != null)
+                ExtensionManager.UnloadExtensions();
         }
 
         private bool compose()

@@ -26,9 +26,10 @@ namespace Calsarix.Core
                     string.Format("Database file {0} not found", filePath));
             }
 
-            this.connectionString += filePath;
+            if (this.databaseConnection != null)
+                this.databaseConnection.Close();
       
-            this.databaseConnection = new SQLiteConnection(this.connectionString);
+            this.databaseConnection = new SQLiteConnection(this.connectionString + filePath);
             this.databaseConnection.Open();
             this.getLastIdCommand.Connection = this.databaseConnection;
         }
@@ -72,7 +73,7 @@ namespace Calsarix.Core
         public void UpdateRecentFiles(string fileName)
         {
             string sql =
-                "UPDATE RecentFiles SET LastOpen = DATETIME('NOW') WHERE FileName LIKE @fileName";
+                "UPDATE RecentFiles SET LastOpen = DATETIME('NOW') WHERE FileName = @fileName";
 
             this.executeNonQuery(sql, new SQLiteParameter("@fileName", fileName));
         }
@@ -85,7 +86,7 @@ namespace Calsarix.Core
         {
             var sql =
                 "UPDATE RecentFiles SET lastLatitude = @lastLatitude, "
-                + "lastLongtitude = @lastLongtitude, lastZoomLevel = @lastZoomLevel WHERE FileName LIKE @fileName";
+                + "lastLongtitude = @lastLongtitude, lastZoomLevel = @lastZoomLevel WHERE FileName = @fileName";
 
             this.executeNonQuery(
                 sql,
@@ -97,7 +98,7 @@ namespace Calsarix.Core
 
         public void UpdateOption(string key, string value)
         {
-            string sql = "UPDATE Options SET Value = @value WHERE Key LIKE @key";
+            string sql = "UPDATE Options SET Value = @value WHERE Key = @key";
             
             this.executeNonQuery(
                 sql,
@@ -117,14 +118,14 @@ namespace Calsarix.Core
 
         public bool IsOptionExists(string key)
         {
-            string sql = "SELECT 1 FROM Options WHERE Key LIKE @key";
+            string sql = "SELECT 1 FROM Options WHERE Key = @key";
             
             return this.isExists(sql, new SQLiteParameter("@key", key));
         }
 
         public bool IsRecentFileExists(string fileName)
         {
-            string sql = "SELECT 1 FROM RecentFiles WHERE FileName LIKE @fileName";
+            string sql = "SELECT 1 FROM RecentFiles WHERE FileName = @fileName";
 
             return this.isExists(sql, new SQLiteParameter("@fileName", fileName));
         }
@@ -158,7 +159,7 @@ namespace Calsarix.Core
             using (SQLiteCommand command = 
                 new SQLiteCommand(this.databaseConnection))
             {
-                command.CommandText = "SELECT Value FROM Options WHERE Key LIKE @key";
+                command.CommandText = "SELECT Value FROM Options WHERE Key = @key";
                 command.Parameters.AddWithValue("@key", key);
 
                 using (SQLiteDataReader reader = command.ExecuteReader())
@@ -185,7 +186,7 @@ namespace Calsarix.Core
 
         public IRecentFile SelectRecentFile(string fileName)
         {
-            string sql = "SELECT * FROM RecentFiles WHERE FileName LIKE @fileName";
+            string sql = "SELECT * FROM RecentFiles WHERE FileName = @fileName";
 
             List<IRecentFile> list = this.executeRecentFilesReader(
                 sql, new SQLiteParameter("@fileName", fileName));

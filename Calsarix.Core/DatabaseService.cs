@@ -38,6 +38,7 @@ namespace Calsarix.Core
 
         public void UnloadService()
         {
+            this.databaseManager.Close();
         }
 
         public void AddOption(string key, string value)

@@ -7,26 +7,34 @@ namespace Calsarix.Core
     {
         public static void FillRoundedRectangle(this Graphics g, Brush brush, int x, int y, int width, int height, int topLeftRadius, int topRightRadius, int bottomRightRadius, int bottomLeftRadius)
         {
-            GraphicsPath path = createPath(x, y, width, height, topLeftRadius, topRightRadius, bottomRightRadius, bottomLeftRadius);
-            g.FillPath(brush, path);
+            using (GraphicsPath path = createPath(x, y, width, height, topLeftRadius, topRightRadius, bottomRightRadius, bottomLeftRadius))
+            {
+                g.FillPath(brush, path);
+            }
         }
 
         public static void FillRoundedRectangle(this Graphics g, Brush brush, int x, int y, int width, int height, int cornerRadius)
         {
-            GraphicsPath path = createPath(x, y, width, height, cornerRadius, cornerRadius, cornerRadius, cornerRadius);
-            g.FillPath(brush, path);
+            using (GraphicsPath path = createPath(x, y, width, height, cornerRadius, cornerRadius, cornerRadius, cornerRadius))
+            {
+                g.FillPath(brush, path);
+            }
         }
 
         public static void DrawRoundedRectangle(this Graphics g, Pen pen, int x, int y, int width, int height, int topLeftRadius, int topRightRadius, int bottomRightRadius, int bottomLeftRadius)
         {
-            GraphicsPath path = createPath(x, y, width, height, topLeftRadius, topRightRadius, bottomRightRadius, bottomLeftRadius);
-            g.DrawPath(pen, path);
+            using (GraphicsPath path = createPath(x, y, width, height, topLeftRadius, topRightRadius, bottomRightRadius, bottomLeftRadius))
+            {
+                g.DrawPath(pen, path);
+            }
         }
 
         public static void DrawRoundedRectangle(this Graphics g, Pen pen, int x, int y, int width, int height, int cornerRadius)
         {
-            GraphicsPath path = createPath(x, y, width, height, cornerRadius, cornerRadius, cornerRadius, cornerRadius);
-            g.DrawPath(pen, path);
+            using (GraphicsPath path = createPath(x, y, width, height, cornerRadius, cornerRadius, cornerRadius, cornerRadius))
+            {
+                g.DrawPath(pen, path);
+            }
         }
 
         private static GraphicsPath createPath(int x, int y, int width, int height, int topLeftRadius, int topRightRadius,

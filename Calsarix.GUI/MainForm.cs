@@ -122,7 +122,7 @@ namespace Calsarix.WinForm
             long ticks = DateTime.Now.Ticks;
             mapControl.ZoomLevel += 1;
 
-            int elapsedMilliseconds = TimeSpan.FromTicks(DateTime.Now.Ticks - ticks).Milliseconds;
+            int elapsedMilliseconds = (int)TimeSpan.FromTicks(DateTime.Now.Ticks - ticks).TotalMilliseconds;
             zoomLevelLabel.Text = string.Format("{0}: {1}", mapControl.ZoomLevel, elapsedMilliseconds);
         }
 
@@ -131,7 +131,7 @@ namespace Calsarix.WinForm
             long ticks = DateTime.Now.Ticks;
             mapControl.ZoomLevel -= 1;
 
-            int elapsedMilliseconds = TimeSpan.FromTicks(DateTime.Now.Ticks - ticks).Milliseconds;
+            int elapsedMilliseconds = (int)TimeSpan.FromTicks(DateTime.Now.Ticks - ticks).TotalMilliseconds;
             zoomLevelLabel.Text = string.Format("{0}: {1}", mapControl.ZoomLevel, elapsedMilliseconds);
         }
 

@@ -52,6 +52,7 @@ namespace Calsarix.Communication
 
         public void Unload()
         {
+            databaseService.CoordinatesInserted -= databaseService_CoordinatesInserted;
             if (simpleHost != null)
                 simpleHost.Close();
             if (duplexHost != null)

@@ -68,8 +68,9 @@ namespace Calsarix.Communication
 
         private void iterate(EventArgs e)
         {
-            if (Broadcast != null)
-                foreach (MessageEventHandler item in Broadcast.GetInvocationList())
+            MessageEventHandler broadcast = Broadcast;
+            if (broadcast != null)
+                foreach (MessageEventHandler item in broadcast.GetInvocationList())
                     item.BeginInvoke(item, e, null, null);
         }
 

@@ -110,11 +110,12 @@ namespace Calsarix.Project
         void drawText(Graphics graphics, PointF center)
         {
             using (Pen linePen = new Pen(Brushes.MediumBlue, 1))
+            using (Font font = new Font("Segoe UI", 8))
             {
                 graphics.DrawLine(linePen, center.X + 6, center.Y - 6, center.X + 18, center.Y - 18);
-                graphics.DrawString(Callsign, new Font("Segoe UI", 8), Brushes.MediumBlue, center.X + 5, center.Y - 46);
-                graphics.DrawString(Frequency, new Font("Segoe UI", 8), Brushes.MediumBlue, center.X + 5, center.Y - 34);
-                graphics.DrawString(UnitCount, new Font("Segoe UI", 8), Brushes.MediumBlue, center.X + 24, center.Y - 21);
+                graphics.DrawString(Callsign, font, Brushes.MediumBlue, center.X + 5, center.Y - 46);
+                graphics.DrawString(Frequency, font, Brushes.MediumBlue, center.X + 5, center.Y - 34);
+                graphics.DrawString(UnitCount, font, Brushes.MediumBlue, center.X + 24, center.Y - 21);
             }
         }
 

@@ -42,22 +42,27 @@ namespace Calsarix.Core.Controls
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
  
             graphics.Clear(StyleHelper.CreateColor("#383838"));
-            graphics.FillRoundedRectangle(
-                new SolidBrush(this.BackColor),
-                0, 0, this.Width, this.Height, 1, 7, 7, 1);
+            using (SolidBrush backgroundBrush = new SolidBrush(this.BackColor))
+            {
+                graphics.FillRoundedRectangle(
+                    backgroundBrush,
+                    0, 0, this.Width, this.Height, 1, 7, 7, 1);
+            }
  
-            StringFormat format = new StringFormat
+            using (StringFormat format = new StringFormat
                 {
                     Alignment = StringAlignment.Center
-                };
- 
-            graphics.DrawString(
-                this.Text,
-                new Font("Verdana", 14, System.Drawing.FontStyle.Bold),
-                Brushes.WhiteSmoke,
-                this.Width / 2,
-                11,
-                format);
+                })
+            using (Font font = new Font("Verdana", 14, System.Drawing.FontStyle.Bold))
+            {
+                graphics.DrawString(
+                    this.Text,
+                    font,
+                    Brushes.WhiteSmoke,
+                    this.Width / 2,
+                    11,
+                    format);
+            }
         }
     }
 }

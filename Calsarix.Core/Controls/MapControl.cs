@@ -222,7 +222,11 @@ namespace Calsarix.Core.Controls
             if (this.IsInitialized)
             {
                 this.Cursor = Cursors.Arrow;
-                this.setProjectionArea(e.Location);
+
+                if (e.Button == MouseButtons.Left)
+                {
+                    this.setProjectionArea(e.Location);
+                }
             }
 
             var mouseEventArgs = new MapMouseEventArgs(this.CurrentMousePosition);
@@ -391,14 +395,15 @@ namespace Calsarix.Core.Controls
 
         private void scaleMap(float centerX, float centerY)
         {
+            float previousScaleFactor = this.ScaleFactor;
             this.ScaleFactor = 
                 (float)System.Math.Pow(2, this.newZoomLevel - this.ZoomLevel);
 
             float recenterX = centerX - this.OffsetX;
             float recenterY = centerY - this.OffsetY;
 
-            float newRecenterX = recenterX * this.ScaleFactor;
-            float newRecenterY = recenterY * this.ScaleFactor;
+            float newRecenterX = recenterX * this.ScaleFactor / previousScaleFactor;
+            float newRecenterY = recenterY * this.ScaleFactor / previousScaleFactor;
 
             this.OffsetX = (int)(centerX - newRecenterX);
             this.OffsetY = (int)(centerY - newRecenterY);

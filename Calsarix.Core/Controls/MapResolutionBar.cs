@@ -61,7 +61,7 @@ namespace Calsarix.Core.Controls
         {
             float mapHeight = graphics.ClipBounds.Height - bottomOffset;
 
-            SolidBrush backgroundBrush = new SolidBrush(Color.FromArgb(46, 46, 46));
+            using (SolidBrush backgroundBrush = new SolidBrush(Color.FromArgb(46, 46, 46)))
             using (Pen backgroundPen = new Pen(backgroundBrush))
             {
                 // Draw background line
@@ -84,22 +84,25 @@ namespace Calsarix.Core.Controls
         {
             float labelMapHeight = graphics.ClipBounds.Height - bottomOffset - 14;
 
-            for (int i = 0; i < segmentCount; i++)
+            using (Font font = new Font("Arial", 7))
             {
-                float xOffset = leftOffset + (segmentSize * i) - 2;
-                double numericLabel = i * segmentSizesInMeters[zoomLevel - 1];
+                for (int i = 0; i < segmentCount; i++)
+                {
+                    float xOffset = leftOffset + (segmentSize * i) - 2;
+                    double numericLabel = i * segmentSizesInMeters[zoomLevel - 1];
 
-                if (segmentSizesInMeters[zoomLevel - 1] >= 1000)
-                    numericLabel /= 1000;
+                    if (segmentSizesInMeters[zoomLevel - 1] >= 1000)
+                        numericLabel /= 1000;
 
-                graphics.DrawString(numericLabel.ToString(), new Font("Arial", 7), Brushes.Black, 
-                    xOffset, labelMapHeight);
+                    graphics.DrawString(numericLabel.ToString(), font, Brushes.Black, 
+                        xOffset, labelMapHeight);
+                }
+
+                string unitLabel = segmentSizesInMeters[zoomLevel - 1] >= 1000 ? "km" : "m";
+                float unitPosition = leftOffset + (segmentSize * segmentCount) - 8;
+                graphics.DrawString(unitLabel, font, Brushes.Black, 
+                    unitPosition, labelMapHeight); 
             }
-
-            string unitLabel = segmentSizesInMeters[zoomLevel - 1] >= 1000 ? "km" : "m";
-            float unitPosition = leftOffset + (segmentSize * segmentCount) - 8;
-            graphics.DrawString(unitLabel, new Font("Arial", 7), Brushes.Black, 
-                unitPosition, labelMapHeight); 
         }
         
         #endregion

@@ -37,7 +37,12 @@ namespace Calsarix.Core.Controls
         public IMenuItem this[int index]
         {
             get { return (IMenuItem)this.Controls[index]; }
-            set { this.Controls.Add((Control)value); }
+            set
+            {
+                this.Controls.RemoveAt(index);
+                this.Controls.Add((Control)value);
+                this.Controls.SetChildIndex((Control)value, index);
+            }
         }
     }
 }

@@ -18,6 +18,7 @@ namespace Calsarix.Core.Controls
         public void InsertItem(int position, IStatusBarItem item)
         {
             this.Controls.Add((Control)item);
+            this.Controls.SetChildIndex((Control)item, position);
         }
 
         public void RemoveItem(IStatusBarItem item)

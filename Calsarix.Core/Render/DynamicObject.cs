@@ -43,9 +43,12 @@ namespace Calsarix.Core.Render
                     graphics.DrawPolygon(pen, points);
             }
 
-            graphics.DrawString(
-                Comment, new Font("Segoe UI", 8), Brushes.MediumBlue,
-                center.X + 6, center.Y + 6);
+            using (Font font = new Font("Segoe UI", 8))
+            {
+                graphics.DrawString(
+                    Comment, font, Brushes.MediumBlue,
+                    center.X + 6, center.Y + 6);
+            }
         }
     }
 }

@@ -168,11 +168,11 @@ namespace Calsarix.Core.Render
         }
         private void drawText(string text, PointF position, StyleSheet style)
         {
-            StringFormat sf = StringFormat.GenericTypographic;
-
+            using (StringFormat sf = StringFormat.GenericTypographic)
             using (Pen outlinePen = new Pen(Color.White, 2))
             {
-                using (Font font = new Font(new FontFamily("Segoe UI"), style.TextTemplate.FontSize, System.Drawing.FontStyle.Bold, GraphicsUnit.Pixel))
+                using (FontFamily fontFamily = new FontFamily("Segoe UI"))
+                using (Font font = new Font(fontFamily, style.TextTemplate.FontSize, System.Drawing.FontStyle.Bold, GraphicsUnit.Pixel))
                 {
                     SizeF textSize = drawingArea.MeasureString(text, font);
                     PointF textCenter = new PointF(position.X - textSize.Width / 2, position.Y - textSize.Height / 2);

@@ -37,26 +37,30 @@ namespace Calsarix.Core.Services
 
         public bool OpenFileDialog(string filter, out string fileName, out int filterIndex)
         {
-            OpenFileDialog dlg = new OpenFileDialog();
-            dlg.Filter = filter;
+            using (OpenFileDialog dlg = new OpenFileDialog())
+            {
+                dlg.Filter = filter;
 
-            DialogResult dlgResult = dlg.ShowDialog();
-            fileName = dlg.FileName;
-            filterIndex = dlg.FilterIndex;
+                DialogResult dlgResult = dlg.ShowDialog();
+                fileName = dlg.FileName;
+                filterIndex = dlg.FilterIndex;
 
-            return (dlgResult == DialogResult.OK);
+                return (dlgResult == DialogResult.OK);
+            }
         }
 
         public bool SaveFileDialog(string filter, out string fileName, out int filterIndex)
         {
-            SaveFileDialog dlg = new SaveFileDialog();
-            dlg.Filter = filter;
+            using (SaveFileDialog dlg = new SaveFileDialog())
+            {
+                dlg.Filter = filter;
 
-            DialogResult dlgResult = dlg.ShowDialog();
-            fileName = dlg.FileName;
-            filterIndex = dlg.FilterIndex;
+                DialogResult dlgResult = dlg.ShowDialog();
+                fileName = dlg.FileName;
+                filterIndex = dlg.FilterIndex;
 
-            return (dlgResult == DialogResult.OK);
+                return (dlgResult == DialogResult.OK);
+            }
         }
 
         #endregion

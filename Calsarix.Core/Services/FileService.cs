@@ -70,7 +70,7 @@ namespace Calsarix.Core.Services
             string fileExtension = Path.GetExtension(filePath);
             for (int i = 0; i < formatHandlers.Count; i++)
             {
-                if (formatHandlers[i].FormatExtensions.Any(e => e == fileExtension))
+                if (formatHandlers[i].FormatName == format || formatHandlers[i].FormatExtensions.Any(e => e == fileExtension))
                 {
                     OpenFile(filePath, formatHandlers[i]);
                     return;
@@ -240,7 +240,8 @@ namespace Calsarix.Core.Services
 
         public void OnImportsSatisfied()
         {
-            InitializeService();
+            if (!isInitialized)
+                InitializeService();
         }
         #endregion
 
